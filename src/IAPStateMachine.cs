@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class IAPStateMachine : UISceneStateMachine, IBack
+{
+	public IAPStateMachine() {
+		type = SceneType.IAP;
+	}
+
+	public void OnBackBtnTap() {
+		
+	}
+}
