@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
-using UsingTheirs.Cryptography;
 using UnityEngine.UI;	
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Easy.Dev.ObjectManagement;
 using UnityEngine;
 
 public class CoinSoundControl : SingleInstance<CoinSoundControl>

@@ -19,6 +19,6 @@ public class FPS : MonoBehaviour {
         float msec = deltaTime * 1000.0f;
         float fps = 1.0f / deltaTime;
         string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
-        GUI.Label(rect, text, style);
+        UnityEngine.GUI.Label(rect, text, style);
     }
 }

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Easy.Dev.ObjectManagement;
 using DG.Tweening;
-using Easy.Serialization;
 using UnityEngine.UI;
 
 [System.Serializable]

@@ -9,6 +9,9 @@ public class GameConfig : SingleInstance<GameConfig>
 {
 	private float timeout = 3f; // seconds
 
+    [SerializeField]
+    private string configUrl = "http://203.0.113.10/WordServer/ws_config2.json";
+
     public Action<float> downloadProgress;
     public Action downloadFailed;
     public Action downloadCompleted;
@@ -175,7 +178,7 @@ public class GameConfig : SingleInstance<GameConfig>
 
     IEnumerator downloadCor(Action callback = null)
     {
-        string url = "http://203.0.113.10/WordServer/ws_config2.json";
+        string url = configUrl;
         WWW hs_get = new WWW(url);
 
         yield return hs_get; // Wait until the download is done

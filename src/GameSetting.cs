@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Cross.Utils;
-using zGUI.DevPackage;
+using GUI.DevPackage;
 
 /// <summary>
 /// Persists sound, music and notification switches, defaulting to on, and reports each change by

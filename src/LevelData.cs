@@ -43,7 +43,7 @@ public class LevelData : SingleInstance<LevelData>
 	private string getJsonString()
 	{
 		string encryptedString = (Resources.Load("Data/levels_word") as TextAsset).text;
-		string decryptedString = SafetyUtils.Decrypt(encryptedString, "LEVEL_DATA_KEY_PLACEHOLDER");
+		string decryptedString = SafetyUtils.Decrypt(encryptedString, "LVL_DATA");
 		return decryptedString;
 	}
 }

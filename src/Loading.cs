@@ -1,6 +1,5 @@
 using UnityEngine;
 using GUI;
-using Core;
 using DG.Tweening;
 using UnityEngine.UI;
 

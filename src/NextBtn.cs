@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 using DG.Tweening;
+using GUIToolkit;
 
 public class NextBtn : MonoBehaviour
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using GUIToolkit;
 
 /// <summary>
 /// Popup offering coins for a reward video; flies coins to the tagged target on completion, closes

@@ -1,4 +1,5 @@
 using DG.Tweening;
+using GUIToolkit;
 using UnityEngine;
 
 public class TestPath : MonoBehaviour

@@ -7,6 +7,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using Easy.Dev;
 using DG.Tweening;
+using GUIToolkit;
 
 // The UIViewController provides all the necesarry UIViews. If is responsible for providing instantiating and activating screens
 // It also provides a Back stack so it can navigate backwards through the ui flow
@@ -270,13 +271,13 @@ public class UIViewController : SingleInstance<UIViewController> {
 
         // Values are indices into ButtonAnimationController. Index 6 is left out on purpose
         // because PrepareForView handles it separately.
-        ButtonIndexArrayForScene[(int)SceneType.StartUp] = new int[] { 0, 1, 3 };
-        ButtonIndexArrayForScene[(int)SceneType.Menu] = new int[] { 1, 2, 3, 4, 5 };
-        ButtonIndexArrayForScene[(int)SceneType.GamePlay] = new int[] { 3, 7 };
+        ButtonIndexArrayForScene[(int)SceneType.Home] = new int[] { 0, 1, 3 };
+        ButtonIndexArrayForScene[(int)SceneType.GamePlay] = new int[] { 1, 2, 3, 4, 5, 7 };
         ButtonIndexArrayForScene[(int)SceneType.GameComplete] = new int[] { 1, 2, 3 };
-        ButtonIndexArrayForScene[(int)SceneType.BoardPlay] = new int[] { 1, 2, 3 };
-        ButtonIndexArrayForScene[(int)SceneType.NewShop] = new int[] { 0, 1, 2, 3 };
-        ButtonIndexArrayForScene[(int)SceneType.bonusWordScene] = new int[0];
+        ButtonIndexArrayForScene[(int)SceneType.LevelSelect] = new int[] { 1, 2, 3 };
+        ButtonIndexArrayForScene[(int)SceneType.ChapterSelect] = new int[] { 1, 2, 3 };
+        ButtonIndexArrayForScene[(int)SceneType.IAP] = new int[] { 0, 1, 2, 3 };
+        ButtonIndexArrayForScene[(int)SceneType.Undefined] = new int[0];
     }
 
 
@@ -452,7 +453,7 @@ public class UIViewController : SingleInstance<UIViewController> {
         ((IBack)ApplicationSceneManager.Instance.PresentingSceneFSM).OnBackBtnTap();
     }
 
-    // Called from StartUpScene
+    // Called from the Home screen
 
     public void OpenSettingPage()
     {
@@ -474,7 +475,7 @@ public class UIViewController : SingleInstance<UIViewController> {
         }
     }
 
-    // called from MenuScene
+    // called from the Home screen
     
     public void InviteFriends()
     {
@@ -515,7 +516,7 @@ public class UIViewController : SingleInstance<UIViewController> {
             ((IBonusWords)ApplicationSceneManager.Instance.PresentingSceneFSM).OnBonusWordBtnTap();
     }
 
-    // called from MenuScenes
+    // called from the GamePlay and GameComplete screens
     public void OpenDictionary()
     {
         if (!buttonCanResponse)

@@ -20,6 +20,8 @@ namespace EVVOTEC.InAppPurchase
 		public static GUIInAppPurchase THIS;
 		static string[] kProductIDConsumableArray;
 		public string[] iapids;
+		[SerializeField]
+		private string verifyUrl = "http://203.0.113.10/WordServer/ws2.php?inapp_purchase_data={0}&inapp_data_signature={1}";
 		private Product PurchasedProduct;
 		public static GUIInAppPurchase Instance
 		{
@@ -222,7 +224,7 @@ namespace EVVOTEC.InAppPurchase
 			string jsonBase64 = Convert.ToBase64String(jsonByte);
 			string signBase64 = Convert.ToBase64String(signByte);
 
-			string url = "http://203.0.113.10/WordServer/ws2.php?inapp_purchase_data={0}&inapp_data_signature={1}";
+			string url = verifyUrl;
 
 			string getUrl = string.Format(url, jsonBase64, signBase64);
 			StartCoroutine(IGetData(getUrl));

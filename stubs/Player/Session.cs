@@ -1,0 +1,239 @@
+// The player's run of the game: starts the engine stand-in on a data folder, loads the Loading scene,
+// turns typed commands into touches, keys and frames, and prints the screen as text.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public class Session
+    {
+        public const string DefaultConfigUrl = "http://127.0.0.1:8765/WordServer/ws_config2.json";
+        public const string DefaultVerifyUrl = "http://127.0.0.1:8765/WordServer/ws2.php?inapp_purchase_data={0}&inapp_data_signature={1}";
+
+        /// <summary>Simulated seconds that pass after each command, so its animations can play out.</summary>
+        public float settle = 1f;
+
+        public bool Ended { get { return Engine.QuitRequested; } }
+
+        public Session(string dataDir, string configUrl = DefaultConfigUrl, string verifyUrl = DefaultVerifyUrl)
+        {
+            Engine.Reset(dataDir);
+            Scenes.configUrl = configUrl;
+            Scenes.verifyUrl = verifyUrl;
+            Engine.RegisterScene("Scene/main", Scenes.BuildMain);
+            Scenes.BuildLoading();
+            for (int i = 0; i < 600 && !OnHome(); i++) Engine.Frame();
+            Engine.Advance(settle);
+        }
+
+        static bool OnHome()
+        {
+            var asm = ApplicationSceneManager.Instance;
+            return asm != null && asm.PresentingSceneFSM != null && asm.PresentingSceneFSM.type == SceneType.Home;
+        }
+
+        /// <summary>Runs one typed command and returns what it printed.</summary>
+        public string Run(string line)
+        {
+            string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return "";
+            string arg = words.Length > 1 ? string.Join(" ", words.Skip(1)) : "";
+            switch (words[0].ToLowerInvariant())
+            {
+                case "tap":
+                    if (!Tap(arg)) return "no button '" + arg + "' on screen\n";
+                    break;
+                case "swipe":
+                    if (!Swipe(arg.ToUpperInvariant())) return "cannot swipe '" + arg + "' on the wheel\n";
+                    break;
+                case "cell":
+                    if (words.Length != 3 || !Cell(int.Parse(words[1]), int.Parse(words[2]))) return "no cell " + arg + "\n";
+                    break;
+                case "back":
+                    Input.PressKey(KeyCode.Escape);
+                    break;
+                case "pause":
+                    Engine.ApplicationPause(true);
+                    break;
+                case "resume":
+                    Engine.ApplicationPause(false);
+                    break;
+                case "wait":
+                    Engine.Advance(float.Parse(arg, CultureInfo.InvariantCulture));
+                    return "";
+                case "screen":
+                    return Screen();
+                case "quit":
+                    Application.Quit();
+                    return "";
+                default:
+                    return "unknown command '" + words[0] + "' (tap NAME, swipe LETTERS, cell COL ROW, back, pause, resume, wait SECONDS, screen, quit)\n";
+            }
+            Engine.Advance(settle);
+            return "";
+        }
+
+        // ---- touches ----
+
+        static bool Visible(GameObject go)
+        {
+            if (go == null || !go.activeInHierarchy) return false;
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                if (t.gameObject.layer == 8) return false;
+                var cg = t.GetComponent<CanvasGroup>();
+                if (cg != null && cg.enabled && cg.alpha <= 0.01f) return false;
+                var anim = t.GetComponent<UIViewAnimatableButton>();
+                if (anim != null && !anim.didEnter) return false;
+            }
+            return true;
+        }
+
+        static bool Pressable(GameObject go)
+        {
+            var b = go.GetComponent<Button>();
+            if (b != null && b.enabled && b.interactable) return true;
+            return go.GetComponent<EventTrigger>() != null || go.GetComponent<Slider>() != null;
+        }
+
+        /// <summary>The topmost visible button or trigger of that name: later objects draw over earlier ones.</summary>
+        static GameObject FindPressable(string name)
+        {
+            GameObject found = null;
+            foreach (var go in Engine.AllSceneObjects())
+                if (go.name == name && Visible(go) && Pressable(go)) found = go;
+            return found;
+        }
+
+        public static bool Tap(string name)
+        {
+            var go = FindPressable(name);
+            if (go == null) return false;
+            Press(go);
+            return true;
+        }
+
+        static void Press(GameObject go)
+        {
+            var data = new PointerEventData(EventSystem.current);
+            var trigger = go.GetComponent<EventTrigger>();
+            if (trigger != null) trigger.Execute(EventTriggerType.PointerDown, data);
+            if (trigger != null) trigger.Execute(EventTriggerType.PointerUp, data);
+            if (trigger != null) trigger.Execute(EventTriggerType.PointerClick, data);
+            // A tap on a slider moves it a tenth of its range, wrapping at the end.
+            var slider = go.GetComponent<Slider>();
+            if (slider != null)
+            {
+                float step = (slider.maxValue - slider.minValue) / 10f;
+                slider.value = slider.value + step > slider.maxValue + 0.001f ? slider.minValue : slider.value + step;
+            }
+            var button = go.GetComponent<Button>();
+            if (button != null && button.enabled && button.interactable)
+            {
+                try { button.onClick.Invoke(); }
+                catch (Exception e) { Engine.Exceptions.Add(e); Debug.LogError(e.ToString()); }
+            }
+        }
+
+        /// <summary>Drags across the wheel's letters: press on the first, enter each next one, release.</summary>
+        public static bool Swipe(string letters)
+        {
+            var tiles = WheelTiles();
+            var path = new List<WordGestureReceiver>();
+            foreach (char c in letters)
+            {
+                var tile = tiles.FirstOrDefault(t => char.ToUpperInvariant(t.character) == c && !path.Contains(t));
+                if (tile == null) return false;
+                path.Add(tile);
+            }
+            for (int i = 0; i < path.Count; i++)
+            {
+                if (i == 0) Input.PressMouse(path[i].transform.position);
+                else Input.MoveMouse(path[i].transform.position);
+                path[i].transform.SendMessage(i == 0 ? "OnMouseDown" : "OnMouseEnter");
+                Engine.Frame();
+            }
+            Input.ReleaseMouse();
+            Engine.Frame();
+            return true;
+        }
+
+        static List<WordGestureReceiver> WheelTiles()
+        {
+            var list = new List<WordGestureReceiver>();
+            foreach (var go in Engine.AllSceneObjects())
+            {
+                var r = go.GetComponent<WordGestureReceiver>();
+                if (r != null && go.activeInHierarchy) list.Add(r);
+            }
+            return list;
+        }
+
+        public static bool Cell(int col, int row)
+        {
+            var grid = LetterGridLayout.Instance;
+            if (grid == null || !grid.gameObject.activeInHierarchy) return false;
+            GameObject cell;
+            if (!grid.levelCellDic.TryGetValue(new Coordinate2D(col, row), out cell)) return false;
+            Press(cell);
+            return true;
+        }
+
+        // ---- the screen ----
+
+        public static string Screen()
+        {
+            var sb = new StringBuilder();
+            var asm = ApplicationSceneManager.Instance;
+            sb.AppendLine("== " + (asm == null || asm.PresentingSceneFSM == null ? "Loading" : asm.PresentingSceneFSM.type.ToString()) + " ==");
+            var ui = UIViewController.Instance;
+            if (ui != null && ui.currentPresendingViewObjectStack.Count > 0)
+                sb.AppendLine("popups: " + string.Join(" > ", ui.currentPresendingViewObjectStack.Select(g => g.name)));
+            var texts = new List<string>();
+            var buttons = new List<string>();
+            foreach (var go in Engine.AllSceneObjects())
+            {
+                if (!Visible(go)) continue;
+                var t = go.GetComponent<Text>();
+                if (t != null && t.enabled && t.text.Trim().Length > 0)
+                    texts.Add(go.name + ": " + t.text.Trim().Replace("\n\n", "\n").Replace("\n", " / "));
+                if (Pressable(go) && go.GetComponent<GameLetterGridCell>() == null && go.GetComponent<WordGestureReceiver>() == null)
+                    buttons.Add("[" + go.name + "]");
+            }
+            foreach (var line in texts) sb.AppendLine("  " + line);
+            foreach (var label in UnityEngine.GUI.labels) sb.AppendLine("  gui: " + label);
+            if (buttons.Count > 0) sb.AppendLine("buttons: " + string.Join(" ", buttons.Distinct()));
+            AppendGrid(sb);
+            var wheel = WheelTiles().Where(w => Visible(w.gameObject)).Select(w => char.ToUpperInvariant(w.character)).ToList();
+            if (wheel.Count > 0) sb.AppendLine("wheel: " + string.Join(" ", wheel));
+            if (GoogleMobileAds.Api.BannerView.Showing) sb.AppendLine("banner: shown");
+            return sb.ToString();
+        }
+
+        static void AppendGrid(StringBuilder sb)
+        {
+            var grid = LetterGridLayout.Instance;
+            if (grid == null || !Visible(grid.gameObject) || grid.LevelData == null) return;
+            sb.AppendLine("grid:");
+            for (int row = 0; row < grid.LevelData.rowLength; row++)
+            {
+                var line = new StringBuilder("  ");
+                for (int col = 0; col < grid.LevelData.columnLength; col++)
+                {
+                    GameObject cell;
+                    if (!grid.levelCellDic.TryGetValue(new Coordinate2D(col, row), out cell)) { line.Append("  "); continue; }
+                    var c = cell.GetComponent<GameLetterGridCell>();
+                    string letter = c.isReveal ? c.letter : "_";
+                    line.Append(letter + (c.isStarWord ? "*" : " "));
+                }
+                sb.AppendLine(line.ToString().TrimEnd());
+            }
+        }
+    }
+}
