@@ -278,10 +278,12 @@ public class ApplicationSceneManager : MonoBehaviour
 
     public void SwitchToSelectChapterScene()
     {
+        PresentingSceneFSM = ChapterFSM;
     }
 
     public void SwitchToSelectLevelScene()
     {
+        PresentingSceneFSM = LevelFSM;
     }
 
     public void SwitchToHomeScene()

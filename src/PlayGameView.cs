@@ -120,6 +120,7 @@ public class PlayGameView : MonoBehaviour {
     /// </summary>
     public void prepareGameView(){
 
+        SingleInstance<WordDictionary>.Instance.FetchLastRecordBonusWord();
         SetBackgrounImage();
         LayoutLetterView();
         TryShowAaBtn();

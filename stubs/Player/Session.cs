@@ -16,8 +16,9 @@ namespace Player
         public const string DefaultConfigUrl = "http://127.0.0.1:8765/WordServer/ws_config2.json";
         public const string DefaultVerifyUrl = "http://127.0.0.1:8765/WordServer/ws2.php?inapp_purchase_data={0}&inapp_data_signature={1}";
 
-        /// <summary>Simulated seconds that pass after each command, so its animations can play out.</summary>
-        public float settle = 1f;
+        /// <summary>Simulated seconds that pass after each command, so its animations and scene switches
+        /// play out; a cell's hint marker stays 1.5 s, so a cell tap settles for less.</summary>
+        public float settle = 1.5f, cellSettle = 1f;
 
         public bool Ended { get { return Engine.QuitRequested; } }
 
@@ -29,7 +30,8 @@ namespace Player
             Engine.RegisterScene("Scene/main", Scenes.BuildMain);
             Scenes.BuildLoading();
             for (int i = 0; i < 600 && !OnHome(); i++) Engine.Frame();
-            Engine.Advance(settle);
+            // The launch popups and the play button wait up to 2.5 s after Home appears.
+            Engine.Advance(3f);
         }
 
         static bool OnHome()
@@ -44,6 +46,7 @@ namespace Player
             string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#")) return "";
             string arg = words.Length > 1 ? string.Join(" ", words.Skip(1)) : "";
+            int played = Engine.PlayedClips.Count;
             switch (words[0].ToLowerInvariant())
             {
                 case "tap":
@@ -54,7 +57,8 @@ namespace Player
                     break;
                 case "cell":
                     if (words.Length != 3 || !Cell(int.Parse(words[1]), int.Parse(words[2]))) return "no cell " + arg + "\n";
-                    break;
+                    Engine.Advance(cellSettle);
+                    return "";
                 case "back":
                     Input.PressKey(KeyCode.Escape);
                     break;
@@ -76,7 +80,8 @@ namespace Player
                     return "unknown command '" + words[0] + "' (tap NAME, swipe LETTERS, cell COL ROW, back, pause, resume, wait SECONDS, screen, quit)\n";
             }
             Engine.Advance(settle);
-            return "";
+            // Sounds are how the game tells a right, wrong or repeated word: they are printed as heard.
+            return Engine.PlayedClips.Count > played ? "sound: " + string.Join(" ", Engine.PlayedClips.Skip(played)) + "\n" : "";
         }
 
         // ---- touches ----
@@ -102,12 +107,29 @@ namespace Player
             return go.GetComponent<EventTrigger>() != null || go.GetComponent<Slider>() != null;
         }
 
+        /// <summary>A list item copied from a prefab is known by its label; any other button by its name.</summary>
+        static string ButtonName(GameObject go)
+        {
+            if (!go.name.EndsWith("(Clone)")) return go.name;
+            foreach (Transform child in Children(go.transform))
+            {
+                var t = child.GetComponent<Text>();
+                if (t != null && t.enabled && child.gameObject.activeSelf && t.text.Trim().Length > 0) return t.text.Trim();
+            }
+            return go.name.Replace("(Clone)", "");
+        }
+
+        static IEnumerable<Transform> Children(Transform t)
+        {
+            for (int i = 0; i < t.childCount; i++) yield return t.GetChild(i);
+        }
+
         /// <summary>The topmost visible button or trigger of that name: later objects draw over earlier ones.</summary>
         static GameObject FindPressable(string name)
         {
             GameObject found = null;
             foreach (var go in Engine.AllSceneObjects())
-                if (go.name == name && Visible(go) && Pressable(go)) found = go;
+                if (Visible(go) && Pressable(go) && (go.name == name || ButtonName(go) == name)) found = go;
             return found;
         }
 
@@ -197,20 +219,27 @@ namespace Player
                 sb.AppendLine("popups: " + string.Join(" > ", ui.currentPresendingViewObjectStack.Select(g => g.name)));
             var texts = new List<string>();
             var buttons = new List<string>();
+            var locked = new List<string>();
             foreach (var go in Engine.AllSceneObjects())
             {
                 if (!Visible(go)) continue;
                 var t = go.GetComponent<Text>();
                 if (t != null && t.enabled && t.text.Trim().Length > 0)
                     texts.Add(go.name + ": " + t.text.Trim().Replace("\n\n", "\n").Replace("\n", " / "));
-                if (Pressable(go) && go.GetComponent<GameLetterGridCell>() == null && go.GetComponent<WordGestureReceiver>() == null)
-                    buttons.Add("[" + go.name + "]");
+                if (go.GetComponent<GameLetterGridCell>() != null) continue;
+                var b = go.GetComponent<Button>();
+                if (Pressable(go)) buttons.Add("[" + ButtonName(go) + "]");
+                else if (b != null) locked.Add("[" + ButtonName(go) + "]");
             }
             foreach (var line in texts) sb.AppendLine("  " + line);
             foreach (var label in UnityEngine.GUI.labels) sb.AppendLine("  gui: " + label);
             if (buttons.Count > 0) sb.AppendLine("buttons: " + string.Join(" ", buttons.Distinct()));
+            if (locked.Count > 0) sb.AppendLine("locked: " + string.Join(" ", locked));
             AppendGrid(sb);
-            var wheel = WheelTiles().Where(w => Visible(w.gameObject)).Select(w => char.ToUpperInvariant(w.character)).ToList();
+            // The wheel is read clockwise from the top, as the letters stand.
+            var wheel = WheelTiles().Where(w => Visible(w.gameObject))
+                .OrderBy(w => (Math.Atan2(w.transform.localPosition.x, w.transform.localPosition.y) + 2 * Math.PI) % (2 * Math.PI))
+                .Select(w => char.ToUpperInvariant(w.character)).ToList();
             if (wheel.Count > 0) sb.AppendLine("wheel: " + string.Join(" ", wheel));
             if (GoogleMobileAds.Api.BannerView.Showing) sb.AppendLine("banner: shown");
             return sb.ToString();
