@@ -25,7 +25,7 @@ namespace Player
             UnityEngine.Debug.output = TextWriter.Null;
             if (Environment.GetEnvironmentVariable("PLAYER_LOG") != null) UnityEngine.Debug.output = Console.Error;
             var session = new Session(Path.GetFullPath(data), configUrl, verifyUrl);
-            Console.Write(session.Run("screen"));
+            Console.Write(session.StartupLog + session.Run("screen"));
             TextReader input = script != null ? new StringReader(File.ReadAllText(script)) : Console.In;
             string line;
             while (!session.Ended && (line = input.ReadLine()) != null)

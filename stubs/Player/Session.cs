@@ -22,6 +22,9 @@ namespace Player
 
         public bool Ended { get { return Engine.QuitRequested; } }
 
+        /// <summary>How the loading bar filled before the main scene opened.</summary>
+        public string StartupLog { get; private set; }
+
         public Session(string dataDir, string configUrl = DefaultConfigUrl, string verifyUrl = DefaultVerifyUrl)
         {
             Engine.Reset(dataDir);
@@ -29,7 +32,15 @@ namespace Player
             Scenes.verifyUrl = verifyUrl;
             Engine.RegisterScene("Scene/main", Scenes.BuildMain);
             Scenes.BuildLoading();
-            for (int i = 0; i < 600 && !OnHome(); i++) Engine.Frame();
+            var loading = new List<string>();
+            var bar = GameObject.Find("LoadingBar").GetComponent<Image>();
+            for (int i = 0; i < 600 && !OnHome(); i++)
+            {
+                Engine.Frame();
+                string fill = Mathf.RoundToInt(bar.fillAmount * 100) + "%";
+                if (!loading.Contains(fill) && (loading.Count == 0 || fill == "100%" || i % 10 == 0)) loading.Add(fill);
+            }
+            StartupLog = "loading: " + string.Join(" ", loading) + "\n";
             // The launch popups and the play button wait up to 2.5 s after Home appears.
             Engine.Advance(3f);
         }
@@ -46,7 +57,8 @@ namespace Player
             string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#")) return "";
             string arg = words.Length > 1 ? string.Join(" ", words.Skip(1)) : "";
-            int played = Engine.PlayedClips.Count;
+            int played = Engine.PlayedClips.Count, storeVisits = UnityAndroidTookit.InviteToGooglePlay.StorePageRequests;
+            var mail = UnityAndroidTookit.TookitManager.LastEmail;
             switch (words[0].ToLowerInvariant())
             {
                 case "tap":
@@ -80,8 +92,15 @@ namespace Player
                     return "unknown command '" + words[0] + "' (tap NAME, swipe LETTERS, cell COL ROW, back, pause, resume, wait SECONDS, screen, quit)\n";
             }
             Engine.Advance(settle);
-            // Sounds are how the game tells a right, wrong or repeated word: they are printed as heard.
-            return Engine.PlayedClips.Count > played ? "sound: " + string.Join(" ", Engine.PlayedClips.Skip(played)) + "\n" : "";
+            // Sounds are how the game tells a right, wrong or repeated word: they are printed as heard;
+            // so are the device's e-mail composer and store page when the game opens them.
+            var heard = new StringBuilder();
+            if (Engine.PlayedClips.Count > played) heard.AppendLine("sound: " + string.Join(" ", Engine.PlayedClips.Skip(played)));
+            var sent = UnityAndroidTookit.TookitManager.LastEmail;
+            if (sent != null && sent != mail)
+                heard.AppendLine("e-mail: " + sent.Subject + " | attachment " + sent.ImagePath + " | " + sent.Body.Trim().Replace(Environment.NewLine, " / "));
+            if (UnityAndroidTookit.InviteToGooglePlay.StorePageRequests > storeVisits) heard.AppendLine("store page opened");
+            return heard.ToString();
         }
 
         // ---- touches ----
@@ -242,6 +261,13 @@ namespace Player
                 .Select(w => char.ToUpperInvariant(w.character)).ToList();
             if (wheel.Count > 0) sb.AppendLine("wheel: " + string.Join(" ", wheel));
             if (GoogleMobileAds.Api.BannerView.Showing) sb.AppendLine("banner: shown");
+            foreach (var n in Assets.SimpleAndroidNotifications.NotificationManager.Scheduled)
+                sb.AppendLine(string.Format("reminder in {0:0}h{1:00}m: {2}", Math.Floor(n.Delay.TotalHours), n.Delay.Minutes, n.Message));
+            foreach (var go in Engine.AllSceneObjects())
+            {
+                var music = go.GetComponent<AudioSource>();
+                if (music != null && music.loop && music.isPlaying) sb.AppendLine("playing: " + music.clip.name);
+            }
             return sb.ToString();
         }
 
