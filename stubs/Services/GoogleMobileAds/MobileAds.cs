@@ -146,12 +146,16 @@ namespace GoogleMobileAds.Api
             int gen = generation;
             StandInClock.After(0, () =>
             {
-                if (gen == generation) Debug.Log("[ads stand-in] interstitial " + adUnitId + " opened");
+                if (gen != generation) return;
+                Debug.Log("[ads stand-in] interstitial " + adUnitId + " opened");
+                // A full-screen ad sends the app to the background while it shows.
+                Engine.ApplicationPause(true);
             });
             StandInClock.After(StandInClock.ShowSeconds, () =>
             {
                 if (gen != generation) return;
                 Debug.Log("[ads stand-in] interstitial " + adUnitId + " closed");
+                Engine.ApplicationPause(false);
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
         }
@@ -227,6 +231,7 @@ namespace GoogleMobileAds.Api
             {
                 if (instance != self) return;
                 Debug.Log("[ads stand-in] reward video " + adUnitId + " opened");
+                Engine.ApplicationPause(true);
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
             });
             StandInClock.After(StandInClock.ShowSeconds, () =>
@@ -236,6 +241,7 @@ namespace GoogleMobileAds.Api
                 Debug.Log("[ads stand-in] reward video " + adUnitId + " rewarded " + reward.Amount + " " + reward.Type);
                 OnAdRewarded?.Invoke(this, reward);
                 Debug.Log("[ads stand-in] reward video " + adUnitId + " closed");
+                Engine.ApplicationPause(false);
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
         }
