@@ -40,8 +40,10 @@ namespace Player
             table.Add<TestUITableView>();
 
             var path = Node(p, "PathTest").Add<TestPath>();
+            var end = Node(path.transform, "End");
+            end.transform.localPosition = new Vector3(400, 300, 0);
             path.Set("moveObj", Picture(path.transform, "PathMover").gameObject, "midPoint", Node(path.transform, "Mid").transform,
-                "endPoint", Node(path.transform, "End").transform, "duration", 1f, "pathCount", 10);
+                "endPoint", end.transform, "duration", 1f, "pathCount", 10);
             Btn(p, "AnimatePath", path.Animate);
 
             var scroll = Node(p, "ScrollTest", true, 600, 400);

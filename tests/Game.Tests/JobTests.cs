@@ -326,5 +326,101 @@ namespace Game.Tests
                 Assert.True(File.Exists(Path.Combine(game.Dir, "ScreenShot.png")));
             }
         }
+    
+
+        [Fact]
+        public void DailyReward_GrantsOnTheFirstLaunchOfADay()
+        {
+            using (var game = new Play())
+            {
+                var screen = game.Screen;
+                Assert.Contains("popups: DailyReward", screen);
+                Assert.Equal("50 coins", Field(screen, "Reward"));
+                game.Do("tap Collect");
+                Assert.Equal(250, Coins(game.Screen));
+                game.Do("quit");
+                game.Start();
+                Assert.DoesNotContain("DailyReward", game.Screen);
+            }
+        }
+
+        [Fact]
+        public void Guides_WalkThroughTheFirstLevelsAndFinds()
+        {
+            using (var game = new Play().Collected())
+            {
+                game.Do("tap Play");
+                Assert.Equal("Swipe W-H-O to make a word", Field(game.Screen, "Tip"));
+                game.Do("swipe WHO");
+                Assert.Equal("Now swipe H-O-W", Field(game.Screen, "Tip"));
+                game.Do("swipe HOW", "tap Next");
+                Assert.Equal("Find the star word for extra coins!", Field(game.Screen, "Tip"));
+                game.Do("tap GotIt", "swipe AT");
+                Assert.Equal("Bonus word! Extra words earn coins.", Field(game.Screen, "Tip"));
+                game.Do("tap GotIt");
+                game.Do(Level2);
+                game.Do("tap Close", "tap Next", "wait 2");
+                Assert.Contains("Tip: Stuck? Shuffle the letters or use a hint.", game.Screen);
+            }
+        }
+
+        [Fact]
+        public void BackAndBackground_ClosePopupsGoBackAndRemind()
+        {
+            using (var game = new Play())
+            {
+                game.Do("back");
+                Assert.DoesNotContain("popups:", game.Screen);
+                game.Do("tap Play", "swipe WHO", "pause");
+                var screen = game.Screen;
+                Assert.Contains("reminder in", screen);
+                Assert.Contains("Can you find the word HOW?", screen);
+                game.Do("resume");
+                Assert.DoesNotContain("reminder in", game.Screen);
+                game.Do("swipe HOW", "tap Next", "tap GotIt", "back");
+                Assert.StartsWith("== Home ==", game.Screen);
+                game.Do("tap Settings", "tap Notifications", "tap Close", "pause");
+                Assert.DoesNotContain("reminder in", game.Screen);
+                game.Do("resume", "back");
+                Assert.True(game.Session.Ended);
+            }
+        }
+
+        [Fact]
+        public void SupportMail_CarriesTheDeviceAndPlayerInfo()
+        {
+            using (var game = new Play().Collected())
+            {
+                var mail = game.Do("tap Settings", "tap Support", "wait 1");
+                Assert.True(File.Exists(Path.Combine(game.Dir, "ScreenShot.png")));
+                Assert.Contains("e-mail: Game Support (Word Cross) | attachment " + Path.Combine(game.Dir, "ScreenShot.png"), mail);
+                foreach (var info in new[] { "Version:Android OS", "Model:Headless stand-in phone", "Resolution:1080 * 1920", "Level:1", "Code:unknown", "IAP:0" })
+                    Assert.Contains(info, mail);
+            }
+        }
+
+        [Fact]
+        public void DeveloperPanel_TestModeAndTestTools()
+        {
+            using (var game = new Play().Collected())
+            {
+                game.Do("tap Developer", "tap AddCoins");
+                var screen = game.Screen;
+                Assert.Equal(750, Coins(screen));
+                Assert.Equal("DPI:420", Field(screen, "DpiText"));
+                Assert.Contains("gui: 33", screen);
+                Assert.Equal("Sunrise", Field(screen, "ChapterName"));
+                game.Do("tap BannerHeight");
+                Assert.Equal("170", Field(game.Screen, "BannerHeightText"));
+                var mover = GameObject.Find("PathMover").transform;
+                Vector3 start = mover.position;
+                game.Do("tap AnimatePath");
+                Assert.NotEqual(start, mover.position);
+                game.Do("tap UnlockAll", "tap CloseDeveloper", "tap Play", "tap Developer", "tap PreviousLevel");
+                Assert.Equal("GINR", string.Concat(Field(game.Screen, "wheel").Where(char.IsLetter).OrderBy(c => c)));
+                game.Do("tap NextLevel", "tap RevealAll", "wait 2");
+                Assert.StartsWith("== GameComplete ==", game.Screen);
+            }
+        }
     }
 }
