@@ -21,12 +21,13 @@ namespace Game.Tests
     public sealed class Play : IDisposable
     {
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-        readonly string configUrl;
+        readonly string configUrl, verifyUrl;
         public Session Session { get; private set; }
 
-        public Play(string configUrl = null)
+        public Play(string configUrl = null, string verifyUrl = null)
         {
             this.configUrl = configUrl ?? Session.DefaultConfigUrl;
+            this.verifyUrl = verifyUrl ?? Session.DefaultVerifyUrl;
             Start();
         }
 
@@ -34,7 +35,7 @@ namespace Game.Tests
         public Play Start()
         {
             ResetStatics();
-            Session = new Session(Dir, configUrl);
+            Session = new Session(Dir, configUrl, verifyUrl);
             return this;
         }
 
