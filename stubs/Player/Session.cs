@@ -182,22 +182,33 @@ namespace Player
             }
         }
 
-        /// <summary>Drags across the wheel's letters: press on the first, enter each next one, release.</summary>
+        /// <summary>
+        /// Drags across the wheel's letters: press on the first, enter each next one, release. A letter
+        /// that is the one before the last drags back onto it, which drops the last letter.
+        /// </summary>
         public static bool Swipe(string letters)
         {
             var tiles = WheelTiles();
             var path = new List<WordGestureReceiver>();
+            var steps = new List<WordGestureReceiver>();
             foreach (char c in letters)
             {
                 var tile = tiles.FirstOrDefault(t => char.ToUpperInvariant(t.character) == c && !path.Contains(t));
+                if (tile == null && path.Count > 1 && char.ToUpperInvariant(path[path.Count - 2].character) == c)
+                {
+                    steps.Add(path[path.Count - 2]);
+                    path.RemoveAt(path.Count - 1);
+                    continue;
+                }
                 if (tile == null) return false;
                 path.Add(tile);
+                steps.Add(tile);
             }
-            for (int i = 0; i < path.Count; i++)
+            for (int i = 0; i < steps.Count; i++)
             {
-                if (i == 0) Input.PressMouse(path[i].transform.position);
-                else Input.MoveMouse(path[i].transform.position);
-                path[i].transform.SendMessage(i == 0 ? "OnMouseDown" : "OnMouseEnter");
+                if (i == 0) Input.PressMouse(steps[i].transform.position);
+                else Input.MoveMouse(steps[i].transform.position);
+                steps[i].transform.SendMessage(i == 0 ? "OnMouseDown" : "OnMouseEnter");
                 Engine.Frame();
             }
             Input.ReleaseMouse();

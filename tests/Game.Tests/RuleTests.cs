@@ -45,7 +45,7 @@ namespace Game.Tests
                 Assert.Equal("letter1", LastSound(() => Session.Swipe("T")));
                 Assert.Equal(0, GameData.Instance.PlayingGameCombos);
 
-                Assert.Equal("word_bonus", LastSound(() => Session.Swipe("AT")));
+                Assert.Equal("word_bonus", LastSound(() => Session.Swipe("ATET")));
                 Assert.Equal(1, wrongLength);
                 game.Do("tap GotIt");
                 handler.RequestMatchWord = "ATE";
