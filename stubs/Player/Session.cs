@@ -146,10 +146,36 @@ namespace Player
         /// <summary>The topmost visible button or trigger of that name: later objects draw over earlier ones.</summary>
         static GameObject FindPressable(string name)
         {
-            GameObject found = null;
+            GameObject found = null, overlay = Overlay();
             foreach (var go in Engine.AllSceneObjects())
-                if (Visible(go) && Pressable(go) && (go.name == name || ButtonName(go) == name)) found = go;
+                if (Reachable(go, overlay) && (go.name == name || ButtonName(go) == name)) found = go;
             return found;
+        }
+
+        /// <summary>A guide or the top popup covers the screen: only what it holds, or what a canvas
+        /// sorts above it, takes a touch.</summary>
+        static GameObject Overlay()
+        {
+            var guides = GuideViewController.Instance;
+            if (guides != null)
+                for (int i = guides.transform.childCount - 1; i >= 0; i--)
+                    if (Visible(guides.transform.GetChild(i).gameObject)) return guides.transform.GetChild(i).gameObject;
+            var ui = UIViewController.Instance;
+            if (ui != null && ui.currentPresendingViewObjectStack.Count > 0 && Visible(ui.currentPresendingViewObjectStack.Peek()))
+                return ui.currentPresendingViewObjectStack.Peek();
+            return null;
+        }
+
+        static bool Reachable(GameObject go, GameObject overlay)
+        {
+            if (!Visible(go) || !Pressable(go)) return false;
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                if (overlay == null || t.gameObject == overlay) return true;
+                var canvas = t.GetComponent<Canvas>();
+                if (canvas != null && canvas.overrideSorting && canvas.sortingOrder >= 12) return true;
+            }
+            return false;
         }
 
         public static bool Tap(string name)
@@ -247,6 +273,7 @@ namespace Player
             var ui = UIViewController.Instance;
             if (ui != null && ui.currentPresendingViewObjectStack.Count > 0)
                 sb.AppendLine("popups: " + string.Join(" > ", ui.currentPresendingViewObjectStack.Select(g => g.name)));
+            var overlay = Overlay();
             var texts = new List<string>();
             var buttons = new List<string>();
             var locked = new List<string>();
@@ -258,8 +285,8 @@ namespace Player
                     texts.Add(go.name + ": " + t.text.Trim().Replace("\n\n", "\n").Replace("\n", " / "));
                 if (go.GetComponent<GameLetterGridCell>() != null) continue;
                 var b = go.GetComponent<Button>();
-                if (Pressable(go)) buttons.Add("[" + ButtonName(go) + "]");
-                else if (b != null) locked.Add("[" + ButtonName(go) + "]");
+                if (Reachable(go, overlay)) buttons.Add("[" + ButtonName(go) + "]");
+                else if (b != null && !b.interactable) locked.Add("[" + ButtonName(go) + "]");
             }
             foreach (var line in texts) sb.AppendLine("  " + line);
             foreach (var label in UnityEngine.GUI.labels) sb.AppendLine("  gui: " + label);

@@ -216,7 +216,7 @@ namespace Game.Tests
                 game.Do(Level3);
                 game.Do("tap Next", "wait 2");
                 list = game.Screen;
-                Assert.Contains("[Dawn] [Morning]", list);
+                Assert.Contains("buttons: [Morning] [Go]", list);
                 Assert.Equal("Series complete! The next series is open.", Field(list, "Tip"));
                 game.Do("tap Go", "tap 4", "swipe DOG", "swipe GOD", "tap Next", "swipe NEST", "swipe TEN", "swipe NET",
                     "tap Close", "tap Next", "swipe LIME", "swipe MILE", "swipe LIE");
@@ -275,7 +275,9 @@ namespace Game.Tests
         {
             using (var game = new Play().Collected())
             {
-                game.Do("tap Play", "wait 1");
+                game.Do("tap Play");
+                game.Do(Level1);
+                game.Do("tap Next", "tap GotIt");
                 int before = Coins(game.Screen);
                 Assert.Contains("[Video]", game.Screen);
                 game.Do("tap Video", "wait 3");
