@@ -95,9 +95,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public static class RectTransformUtility
@@ -111,7 +110,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, MiddleCenter = 4 }
+    public enum TextAnchor { UpperLeft = 0 }
 
     public class GUIStyleState
     {

@@ -15,8 +15,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] internal List<Delegate> calls = new List<Delegate>();
 
-        public void RemoveAllListeners() { calls.Clear(); }
-
         // Listeners whose target is inside a copied hierarchy are bound to the copy.
         internal UnityEventBase CloneRemapped(Dictionary<Object, Object> map)
         {
@@ -36,7 +34,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
 
         public void Invoke()
         {
@@ -48,7 +45,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
 
         public void Invoke(T0 arg0)
         {
@@ -74,8 +70,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
     }
 
     public class EventSystem : UIBehaviour
@@ -93,7 +87,7 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject() { return false; }
     }
 
-    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4 }
+    public enum EventTriggerType { PointerDown = 2, PointerUp = 3, PointerClick = 4 }
 
     public class EventTrigger : MonoBehaviour
     {
@@ -271,12 +265,10 @@ namespace UnityEngine.UI
         [SerializeField] Vector2 m_CellSize = new Vector2(100, 100);
         [SerializeField] Vector2 m_Spacing;
         [SerializeField] Constraint m_Constraint;
-        [SerializeField] int m_ConstraintCount = 1;
 
         public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
         public Vector2 spacing { get { return m_Spacing; } set { m_Spacing = value; } }
         public Constraint constraint { get { return m_Constraint; } set { m_Constraint = value; } }
-        public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = value; } }
     }
 
     public class AspectRatioFitter : UIBehaviour
