@@ -102,10 +102,13 @@ namespace Game.Tests
 
         public Server(Func<string, string> answer, int delayMs = 0)
         {
-            int port = 20000 + new System.Random().Next(20000);
-            Url = "http://127.0.0.1:" + port + "/";
-            listener.Prefixes.Add(Url);
-            listener.Start();
+            for (var random = new System.Random(); ; )
+            {
+                Url = "http://127.0.0.1:" + (20000 + random.Next(20000)) + "/";
+                listener.Prefixes.Add(Url);
+                try { listener.Start(); break; }
+                catch (HttpListenerException) { listener.Prefixes.Clear(); }
+            }
             Task.Run(async () =>
             {
                 while (listener.IsListening)
