@@ -105,6 +105,14 @@ namespace Game.Tests
                 Assert.Equal("1", Field(screen, "BonusCount"));
                 game.Do("tap BonusWords", "tap AT");
                 Assert.Contains("expresses location or arrival", game.Screen);
+
+                game.Do("quit");
+                game.Start();
+                game.Do("tap Play", "tap GotIt");
+                Assert.Equal("1", Field(game.Screen, "BonusCount"));
+                game.Do(Level2);
+                game.Do("tap Close", "tap Next");
+                Assert.Equal("0", Field(game.Screen, "BonusCount"));
             }
         }
 
