@@ -14,16 +14,6 @@ namespace Game.Tests
         static readonly string[] Level2 = { "swipe EAT", "swipe TEA", "swipe ATE" };
         static readonly string[] Level3 = { "swipe STAR", "swipe RAT", "swipe ART" };
 
-        /// <summary>Plays levels 1 and 2 from Home, past their guides, and lands on level 3.</summary>
-        static void ToLevel3(Play game)
-        {
-            game.Do("tap Play");
-            game.Do(Level1);
-            game.Do("tap Next", "tap GotIt");
-            game.Do(Level2);
-            game.Do("tap Close", "tap Next", "tap GotIt", "tap GotIt");
-        }
-
         [Fact]
         public void Launch_OpensHomeWithTheOnlineConfig()
         {
@@ -95,9 +85,7 @@ namespace Game.Tests
         {
             using (var game = new Play().Collected())
             {
-                game.Do("tap Play");
-                game.Do(Level1);
-                game.Do("tap Next", "tap GotIt");
+                game.ToLevel2();
                 int before = Coins(game.Screen);
                 Assert.Contains("word_bonus", game.Do("swipe AT"));
                 var screen = game.Do("tap GotIt", "screen");
@@ -121,9 +109,7 @@ namespace Game.Tests
         {
             using (var game = new Play().Collected())
             {
-                game.Do("tap Play");
-                game.Do(Level1);
-                game.Do("tap Next", "tap GotIt");
+                game.ToLevel2();
                 var screen = game.Screen;
                 Assert.Contains("  _ _ _*\n      _*\n      _*_ _", screen);
                 int before = Coins(screen);
@@ -166,9 +152,7 @@ namespace Game.Tests
         {
             using (var game = new Play().Collected())
             {
-                game.Do("tap Play");
-                game.Do(Level1);
-                game.Do("tap Next", "tap GotIt");
+                game.ToLevel2();
                 string before = Field(game.Screen, "wheel");
                 Assert.Contains("shuffle", game.Do("tap Shuffle"));
                 string after = Field(game.Screen, "wheel");
@@ -182,9 +166,7 @@ namespace Game.Tests
         {
             using (var game = new Play().Collected())
             {
-                game.Do("tap Play");
-                game.Do(Level1);
-                game.Do("tap Next", "tap GotIt", "swipe EAT", "tap Dictionary");
+                game.ToLevel2().Do("swipe EAT", "tap Dictionary");
                 Assert.Equal("EAT", Field(game.Screen, "CurrentWord"));
                 Assert.DoesNotContain("[NextWord]", game.Screen);
                 game.Do("tap Close", "swipe TEA", "tap Dictionary");
@@ -203,9 +185,7 @@ namespace Game.Tests
         {
             using (var game = new Play().Collected())
             {
-                game.Do("tap Play");
-                game.Do(Level1);
-                game.Do("tap Next", "tap GotIt", "tap Chapters");
+                game.ToLevel2().Do("tap Chapters");
                 var list = game.Screen;
                 Assert.StartsWith("== ChapterSelect ==", list);
                 Assert.Contains("buttons: [Shop] [Back] [Developer] [Dawn]", list);
@@ -283,9 +263,7 @@ namespace Game.Tests
         {
             using (var game = new Play().Collected())
             {
-                game.Do("tap Play");
-                game.Do(Level1);
-                game.Do("tap Next", "tap GotIt");
+                game.ToLevel2();
                 int before = Coins(game.Screen);
                 Assert.Contains("[Video]", game.Screen);
                 game.Do("tap Video", "wait 3");
@@ -298,9 +276,7 @@ namespace Game.Tests
         {
             using (var game = new Play().Collected())
             {
-                game.Do("tap Play");
-                game.Do(Level1);
-                game.Do("tap Next", "tap GotIt");
+                game.ToLevel2();
                 game.Do(Level2);
                 var screen = game.Do("wait 1", "screen");
                 Assert.Contains("banner: shown", screen);
@@ -316,9 +292,7 @@ namespace Game.Tests
         {
             using (var game = new Play().Collected())
             {
-                game.Do("tap Play");
-                game.Do(Level1);
-                game.Do("tap Next", "tap GotIt");
+                game.ToLevel2();
                 game.Do(Level2);
                 Assert.Contains("popups: Rate", game.Screen);
                 Session.Tap("Submit");
@@ -327,9 +301,7 @@ namespace Game.Tests
             }
             using (var game = new Play().Collected())
             {
-                game.Do("tap Play");
-                game.Do(Level1);
-                game.Do("tap Next", "tap GotIt");
+                game.ToLevel2();
                 game.Do(Level2);
                 var mail = game.Do("tap Star3", "tap Submit", "wait 1");
                 Assert.Contains("e-mail: Game Support (Word Cross)", mail);

@@ -52,6 +52,9 @@ namespace Game.Tests
         /// <summary>First launch of a day shows the daily reward; most tests take it and go on.</summary>
         public Play Collected() { Do("tap Collect"); return this; }
 
+        /// <summary>From Home: level 1 (WHO, HOW) done and the star guide closed, on level 2 (EAT, TEA, ATE).</summary>
+        public Play ToLevel2() { Do("tap Play", "swipe WHO", "swipe HOW", "tap Next", "tap GotIt"); return this; }
+
         public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
 
         public void Dispose()

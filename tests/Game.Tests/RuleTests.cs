@@ -11,13 +11,6 @@ namespace Game.Tests
 {
     public class RuleTests
     {
-        /// <summary>Level 1 done and its guides gone: level 2 (EAT, TEA, ATE; star word TEA) is on screen.</summary>
-        static Play OnLevel2(Play game)
-        {
-            game.Do("tap Play", "swipe WHO", "swipe HOW", "tap Next", "tap GotIt");
-            return game;
-        }
-
         static string LastSound(Action swipe)
         {
             int before = Engine.PlayedClips.Count;
@@ -29,7 +22,7 @@ namespace Game.Tests
         [Fact]
         public void PickedLetters_AreCheckedInOrder()
         {
-            using (var game = OnLevel2(new Play().Collected()))
+            using (var game = new Play().Collected().ToLevel2())
             {
                 var handler = PickupedLetterHandler.Instance;
                 int wrongLength = 0;
@@ -66,7 +59,7 @@ namespace Game.Tests
         [Fact]
         public void MatchedWords_AreSavedRestoredAndCompleteTheLevel()
         {
-            using (var game = OnLevel2(new Play().Collected()))
+            using (var game = new Play().Collected().ToLevel2())
             {
                 int oneToGo = 0;
                 GameEventController.Instance.onOneWordToGo += () => oneToGo++;
@@ -89,7 +82,7 @@ namespace Game.Tests
         [Fact]
         public void Hints_FollowTheirOrderSaveTheirCellsAndCompleteWords()
         {
-            using (var game = OnLevel2(new Play().Collected()))
+            using (var game = new Play().Collected().ToLevel2())
             {
                 var grid = LetterGridLayout.Instance;
                 game.Do("tap Hint", "tap Hint", "tap Hint");
@@ -103,7 +96,7 @@ namespace Game.Tests
                 Assert.True(grid.LevelPuzzle_CellDictionary["TEA"][1].isReveal);
                 Assert.StartsWith("== GameComplete ==", game.Do("wait 1", "screen"));
             }
-            using (var game = OnLevel2(new Play().Collected()))
+            using (var game = new Play().Collected().ToLevel2())
             {
                 PlayerPrefs.SetString("save_hint_word", "TEA");
                 PlayerPrefs.SetString("hint_word_index", "1");
