@@ -12,6 +12,9 @@ public class GameConfig : SingleInstance<GameConfig>
     [SerializeField]
     private string configUrl = "http://203.0.113.10/WordServer/ws_config2.json";
 
+    [SerializeField]
+    private string countryCodeUrl = "http://ip-api.com/json";
+
     public Action<float> downloadProgress;
     public Action downloadFailed;
     public Action downloadCompleted;
@@ -288,7 +291,7 @@ public class GameConfig : SingleInstance<GameConfig>
 
     IEnumerator loadCountryCode ()
 	{
-		string url = "http://ip-api.com/json";
+		string url = countryCodeUrl;
 		WWW hs_get = new WWW (url);
 		
 		yield return hs_get; // Wait until the download is done

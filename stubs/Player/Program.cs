@@ -8,7 +8,7 @@ namespace Player
     {
         static int Main(string[] args)
         {
-            string data = "player-data", configUrl = Session.DefaultConfigUrl, verifyUrl = Session.DefaultVerifyUrl, script = null;
+            string data = "player-data", configUrl = Session.DefaultConfigUrl, verifyUrl = Session.DefaultVerifyUrl, countryUrl = Session.DefaultCountryUrl, script = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -16,15 +16,16 @@ namespace Player
                     case "--data": data = args[i + 1]; break;
                     case "--config-url": configUrl = args[i + 1]; break;
                     case "--verify-url": verifyUrl = args[i + 1]; break;
+                    case "--country-url": countryUrl = args[i + 1]; break;
                     case "--script": script = args[i + 1]; break;
                     default:
-                        Console.Error.WriteLine("usage: Player [--data DIR] [--config-url URL] [--verify-url URL] [--script FILE]");
+                        Console.Error.WriteLine("usage: Player [--data DIR] [--config-url URL] [--verify-url URL] [--country-url URL] [--script FILE]");
                         return 2;
                 }
             }
             UnityEngine.Debug.output = TextWriter.Null;
             if (Environment.GetEnvironmentVariable("PLAYER_LOG") != null) UnityEngine.Debug.output = Console.Error;
-            var session = new Session(Path.GetFullPath(data), configUrl, verifyUrl);
+            var session = new Session(Path.GetFullPath(data), configUrl, verifyUrl, countryUrl);
             Console.Write(session.StartupLog + session.Run("screen"));
             TextReader input = script != null ? new StringReader(File.ReadAllText(script)) : Console.In;
             string line;

@@ -29,7 +29,6 @@ namespace Player
             twinkle.lightDuration = 1;
             twinkle.darkDuration = 1;
             Picture(sky.transform, "Sea", true, 1080, 200).gameObject.Add<ScrollImage>();
-            Label(t, "Title", "WORD CROSS");
             var day = Node(t, "DayBadge").Add<Daycount>();
             day.Set("dayText", Label(day.transform, "Day"));
             Node(day.transform, "Star").Add<StarBtn>();

@@ -10,7 +10,7 @@ namespace Player
 {
     public static partial class Scenes
     {
-        public static string configUrl, verifyUrl;
+        public static string configUrl, verifyUrl, countryCodeUrl;
 
         /// <summary>Missing art is a blank placeholder sprite under its name.</summary>
         static Sprite Art(string name) { return new Sprite(name); }
@@ -28,7 +28,7 @@ namespace Player
         public static void BuildLoading()
         {
             var config = Node(null, "GameConfig", false);
-            config.Add<GameConfig>().Set("configUrl", configUrl);
+            config.Add<GameConfig>().Set("configUrl", configUrl, "countryCodeUrl", countryCodeUrl);
             config.Add<DontDestroyOnLoad>();
             var canvas = Canvas("LoadingCanvas", false);
             var bar = Picture(canvas.transform, "LoadingBar");

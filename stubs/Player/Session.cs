@@ -15,6 +15,7 @@ namespace Player
     {
         public const string DefaultConfigUrl = "http://127.0.0.1:8765/WordServer/ws_config2.json";
         public const string DefaultVerifyUrl = "http://127.0.0.1:8765/WordServer/ws2.php?inapp_purchase_data={0}&inapp_data_signature={1}";
+        public const string DefaultCountryUrl = "http://127.0.0.1:8765/json";
 
         /// <summary>Simulated seconds that pass after each command, so its animations and scene switches
         /// play out; a cell's hint marker stays 1.5 s, so a cell tap settles for less.</summary>
@@ -25,11 +26,12 @@ namespace Player
         /// <summary>How the loading bar filled before the main scene opened.</summary>
         public string StartupLog { get; private set; }
 
-        public Session(string dataDir, string configUrl = DefaultConfigUrl, string verifyUrl = DefaultVerifyUrl)
+        public Session(string dataDir, string configUrl = DefaultConfigUrl, string verifyUrl = DefaultVerifyUrl, string countryUrl = DefaultCountryUrl)
         {
             Engine.Reset(dataDir);
             Scenes.configUrl = configUrl;
             Scenes.verifyUrl = verifyUrl;
+            Scenes.countryCodeUrl = countryUrl;
             Engine.RegisterScene("Scene/main", Scenes.BuildMain);
             Scenes.BuildLoading();
             var loading = new List<string>();

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the headless frame loop that the player and the tests drive.
 // One frame: new scripts Start, Update, due Invokes, coroutines, tweens, end-of-frame waits, OnGUI,
-// deferred destroys. Time advances by a fixed step, so runs are repeatable.
+// deferred destroys. Time advances by a fixed step, so timings are repeatable.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -63,7 +63,6 @@ namespace UnityEngine
             Time.time = 0;
             Time.frameCount = 0;
             Input.Clear();
-            Random.InitState(1);
             QuitRequested = false;
             DataPath = dataPath;
             Directory.CreateDirectory(dataPath);

@@ -138,7 +138,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random(1);
+        // A new sequence for each run, as the engine seeds afresh at launch; InitState fixes one.
+        static System.Random rng = new System.Random();
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
 

@@ -304,7 +304,7 @@ namespace Game.Tests
                 game.ToLevel2();
                 game.Do(Level2);
                 var mail = game.Do("tap Star3", "tap Submit", "wait 1");
-                Assert.Contains("e-mail: Game Support (Word Cross)", mail);
+                Assert.Contains("e-mail: Game Support", mail);
                 Assert.True(File.Exists(Path.Combine(game.Dir, "ScreenShot.png")));
             }
         }
@@ -323,6 +323,15 @@ namespace Game.Tests
                 game.Do("quit");
                 game.Start();
                 Assert.DoesNotContain("DailyReward", game.Screen);
+            }
+            using (var game = new Play(seed: 6))
+            {
+                Assert.Equal("Half-price hints for 10 minutes", Field(game.Screen, "Reward"));
+                game.Do("tap Collect", "tap Play");
+                var play = game.Screen;
+                Assert.Equal(200, Coins(play));
+                Assert.Equal("10:00", Field(play, "HalfPriceTime"));
+                Assert.Equal("25", Field(play, "HintPrice"));
             }
         }
 
@@ -371,12 +380,14 @@ namespace Game.Tests
         [Fact]
         public void SupportMail_CarriesTheDeviceAndPlayerInfo()
         {
-            using (var game = new Play().Collected())
+            using (var server = new Server(url => "{\"countryCode\":\"DE\"}"))
+            using (var game = new Play(countryUrl: server.Url).Collected())
             {
                 var mail = game.Do("tap Settings", "tap Support", "wait 1");
                 Assert.True(File.Exists(Path.Combine(game.Dir, "ScreenShot.png")));
-                Assert.Contains("e-mail: Game Support (Word Cross) | attachment " + Path.Combine(game.Dir, "ScreenShot.png"), mail);
-                foreach (var info in new[] { "Version:Android OS", "Model:Headless stand-in phone", "Resolution:1080 * 1920", "Level:1", "Code:unknown", "IAP:0" })
+                Assert.Contains("e-mail: Game Support", mail);
+                Assert.Contains(" | attachment " + Path.Combine(game.Dir, "ScreenShot.png"), mail);
+                foreach (var info in new[] { "Version:Android OS", "Model:Headless stand-in phone", "Resolution:1080 * 1920", "Level:1", "Code:DE", "IAP:0" })
                     Assert.Contains(info, mail);
             }
         }

@@ -1,5 +1,5 @@
 // Test helpers: a game started by the player's own Session in a temporary data folder, driven with
-// typed commands; and a local HTTP server for the online config and the receipt check.
+// typed commands; and a local HTTP server for the online config, the receipt check and the country code.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,21 +21,26 @@ namespace Game.Tests
     public sealed class Play : IDisposable
     {
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-        readonly string configUrl, verifyUrl;
+        readonly string configUrl, verifyUrl, countryUrl;
+        readonly int seed;
         public Session Session { get; private set; }
 
-        public Play(string configUrl = null, string verifyUrl = null)
+        public Play(string configUrl = null, string verifyUrl = null, string countryUrl = null, int seed = 1)
         {
+            this.seed = seed;
             this.configUrl = configUrl ?? Session.DefaultConfigUrl;
             this.verifyUrl = verifyUrl ?? Session.DefaultVerifyUrl;
+            this.countryUrl = countryUrl ?? Session.DefaultCountryUrl;
             Start();
         }
 
-        /// <summary>Starts the game on this data folder, as launching the app again does.</summary>
+        /// <summary>Starts the game on this data folder, as launching the app again does; each start rolls
+        /// from this test's own seed, so the daily reward and the launch sale are known.</summary>
         public Play Start()
         {
             ResetStatics();
-            Session = new Session(Dir, configUrl, verifyUrl);
+            UnityEngine.Random.InitState(seed);
+            Session = new Session(Dir, configUrl, verifyUrl, countryUrl);
             return this;
         }
 

@@ -4,7 +4,6 @@
 // StandInClock.LoadSeconds of engine time, a shown ad is dismissed after StandInClock.ShowSeconds, a
 // shown reward video always pays its reward, and a shown ad stays unloaded until the next load call.
 // Each event prints one "[ads stand-in] ..." line. Compiled into the game assembly.
-// Visible state for the player and tests: ConfigUtilityClient.BannerShowing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -78,9 +77,6 @@ namespace ConfigUtility
         {
             Engine.Resetting += () => bannerShown.Clear();
         }
-
-        /// <summary>True while some client's banner is loaded and set visible, that is, on screen.</summary>
-        public static bool BannerShowing { get { return bannerShown.Count > 0; } }
 
         readonly InterstitialAdListener interstitial = new InterstitialAdListener();
         readonly RewardVideoAdListener reward = new RewardVideoAdListener();
