@@ -225,8 +225,8 @@ public class GuideViewController : SingleInstance<GuideViewController>
             return;
         }
 
-        // Players already past level 5 only get the flag set, with no pop-up.
-        if (GameData.Instance.UnlockLevel > 5)
+        // Players already past the first 7-level series only get the flag set, with no pop-up.
+        if (GameData.Instance.UnlockLevel > 8)
         {
             PlayerPrefs.SetInt("first_FinishSeries_AtChapterSelectPage", 1);
             return;

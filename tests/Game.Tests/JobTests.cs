@@ -12,7 +12,6 @@ namespace Game.Tests
     {
         static readonly string[] Level1 = { "swipe WHO", "swipe HOW" };
         static readonly string[] Level2 = { "swipe EAT", "swipe TEA", "swipe ATE" };
-        static readonly string[] Level3 = { "swipe STAR", "swipe RAT", "swipe ART" };
 
         [Fact]
         public void Launch_OpensHomeWithTheOnlineConfig()
@@ -193,29 +192,41 @@ namespace Game.Tests
                 game.Do("tap Dawn");
                 var levels = game.Screen;
                 Assert.Contains("buttons: [Shop] [Back] [Developer] [1] [2]", levels);
-                Assert.Contains("locked: [3]", levels);
+                Assert.Contains("locked: [3] [4] [5] [6] [7]", levels);
                 game.Do("back");
                 Assert.StartsWith("== ChapterSelect ==", game.Screen);
                 game.Do("tap Dawn", "tap 1");
                 Assert.Contains("wheel: W H O", game.Screen);
                 game.Do("back", "tap Play");
                 game.Do(Level2);
-                game.Do("tap Close", "tap Next", "tap GotIt", "tap GotIt");
-                game.Do(Level3);
+                game.Do("tap Close", "tap Next", "tap GotIt", "tap GotIt", "tap Chapters", "tap Dawn", "tap 2");
+                game.Do(Level2);
+                Assert.Equal("Dawn 2/7", Field(game.Do("wait 1", "screen"), "SeriesProgress"));
+                game.Do("tap Close", "tap Next");
+                var complete = ToNewestLevelAndReveal(game, 7);
+                Assert.Equal("WEEK PUZZLES COMPLETE!", Field(complete, "SeriesCompleteText"));
                 game.Do("tap Next", "wait 2");
                 list = game.Screen;
                 Assert.Contains("buttons: [Morning] [Go]", list);
                 Assert.Equal("Series complete! The next series is open.", Field(list, "Tip"));
-                game.Do("tap Go", "tap 4", "swipe DOG", "swipe GOD", "tap Next", "swipe NEST", "swipe TEN", "swipe NET",
-                    "tap Close", "tap Next", "swipe LIME", "swipe MILE", "swipe LIE");
-                int before = Coins(game.Screen);
-                Assert.Equal("50", Field(game.Screen, "Collect"));
+                game.Do("tap Go", "tap 8");
+                complete = ToNewestLevelAndReveal(game, 14);
+                int before = Coins(complete);
+                Assert.Equal("50", Field(complete, "Collect"));
                 game.Do("tap Next", "wait 2");
                 list = game.Screen;
                 Assert.Equal(before + 50, Coins(list));
                 Assert.Contains("[Dawn] [Morning] [Noon]", list);
-                Assert.Equal("7-9", Field(list.Substring(list.IndexOf("SeriesName: Noon")), "Progress"));
+                Assert.Equal("15-21", Field(list.Substring(list.IndexOf("SeriesName: Noon")), "Progress"));
             }
+        }
+
+        /// <summary>From the play screen, the developer panel steps to the newest level and reveals it.</summary>
+        static string ToNewestLevelAndReveal(Play game, int level)
+        {
+            game.Do("tap Developer");
+            for (int i = GameData.Instance.LastPlayingLevelOrder; i < level; i++) game.Do("tap NextLevel");
+            return game.Do("tap RevealAll", "tap CloseDeveloper", "wait 2", "screen");
         }
 
         [Fact]
@@ -410,7 +421,7 @@ namespace Game.Tests
                 game.Do("tap AnimatePath");
                 Assert.NotEqual(start, mover.position);
                 game.Do("tap UnlockAll", "tap CloseDeveloper", "tap Play", "tap Developer", "tap PreviousLevel");
-                Assert.Equal("GINR", string.Concat(Field(game.Screen, "wheel").Where(char.IsLetter).OrderBy(c => c)));
+                Assert.Equal("ABOT", string.Concat(Field(game.Screen, "wheel").Where(char.IsLetter).OrderBy(c => c)));
                 game.Do("tap NextLevel", "tap RevealAll", "wait 2");
                 Assert.StartsWith("== GameComplete ==", game.Screen);
             }

@@ -125,17 +125,17 @@ namespace Game.Tests
                 Assert.Equal(4, data.UnlockLevel);
                 data.LastPlayingLevelOrder = 2;
                 Assert.Equal(4, data.UnlockLevel);
-                data.LastPlayingLevelOrder = 10;
+                data.LastPlayingLevelOrder = 22;
                 Assert.Equal(4, data.UnlockLevel);
-                Assert.Equal(10, data.LastPlayingLevelOrder);
+                Assert.Equal(22, data.LastPlayingLevelOrder);
 
                 var levels = LevelData.Instance.allLevelsData;
-                Assert.Equal(9, levels.Count);
-                Assert.Equal(new[] { "Dawn", "Dawn", "Dawn", "Morning", "Morning", "Morning", "Noon", "Noon", "Noon" },
+                Assert.Equal(21, levels.Count);
+                Assert.Equal(new[] { "Dawn", "Morning", "Noon" }.SelectMany(s => Enumerable.Repeat(s, 7)),
                     levels.Select(l => l.Series.name));
-                Assert.Equal("Daylight", levels[6].Series.Chapter.package_name);
-                var morning = levels[4].Series;
-                Assert.Equal(new[] { 4, 6, 1, 6 }, new[] { morning.firstLevelAtSet, morning.lastLevelAtSet, morning.Chapter.firstLevelAtChapter, morning.Chapter.lastLevelAtChapter });
+                Assert.Equal("Daylight", levels[14].Series.Chapter.package_name);
+                var morning = levels[8].Series;
+                Assert.Equal(new[] { 8, 14, 1, 14 }, new[] { morning.firstLevelAtSet, morning.lastLevelAtSet, morning.Chapter.firstLevelAtChapter, morning.Chapter.lastLevelAtChapter });
             }
         }
 
