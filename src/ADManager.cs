@@ -153,13 +153,13 @@ public class ADManager : MonoBehaviour
         // update banner orientation when device orientation changes::
         int currentOrientation = 0;
 
-        // Portrait sends 1 and LandscapeLeft sends 2. Every other orientation, including
-        // LandscapeRight, also sends 1.
+        // Portrait sends 1 and both landscape orientations send 2. Every other orientation also
+        // sends 1.
         if (Screen.orientation == ScreenOrientation.Portrait)
         {
             currentOrientation = 1;
         }
-        else if (Screen.orientation == ScreenOrientation.LandscapeLeft)
+        else if (Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.LandscapeRight)
         {
             currentOrientation = 2;
         }

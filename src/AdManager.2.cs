@@ -167,8 +167,10 @@ public class AdManager : SingleInstance<AdManager> {
 		{
 			CallaniaADManager.SetBannerVisibility(false);
 		}
+		CancelInvoke("updateBanner");
 		if (bannerView != null) {
 			bannerView.Destroy ();
+			bannerView = null;
 		}
 	}
 

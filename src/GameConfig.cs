@@ -193,7 +193,7 @@ public class GameConfig : SingleInstance<GameConfig>
         {
             byte[] results = hs_get.bytes;
 
-            FileInfo info = new FileInfo(Application.dataPath + "/Resources/Data/ws_config_online.json");
+            FileInfo info = new FileInfo(Application.persistentDataPath + "/ws_config_online.json");
             if (Application.platform == RuntimePlatform.Android)
                 info = new FileInfo(Application.persistentDataPath + "/ws_config_online.json");
             
@@ -223,7 +223,7 @@ public class GameConfig : SingleInstance<GameConfig>
     {
         get
         {
-            string file = Application.dataPath + "/Resources/Data/ws_config_online.json";
+            string file = Application.persistentDataPath + "/ws_config_online.json";
             if (Application.platform == RuntimePlatform.Android)
                 file = Application.persistentDataPath + "/ws_config_online.json";
 

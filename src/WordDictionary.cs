@@ -38,8 +38,8 @@ public class WordDictionary : SingleInstance<WordDictionary>
         bonusWordString = getBonusWordEncrypyString();
         starWordJsonString = getStarWordEncrypyString();
 
-        // Each table is filled on a background thread while other code may read it, and readers do
-        // not take these locks.
+        // Each table is filled on a background thread while other code may read it; Match waits on
+        // the bonus-word lock, other readers do not take these locks.
         initBonusWordThread();
         initDictionaryThread();
 		initStarWordThread();
@@ -68,7 +68,7 @@ public class WordDictionary : SingleInstance<WordDictionary>
         {
             // A missing level key throws KeyNotFoundException; it is logged and treated as no
             // match.
-            return AllLevelBonusWord[SingleInstance<GameInfoHolder>.Instance.currentLevel.words].Contains(word);
+            lock (lockInitBonusWord) return AllLevelBonusWord[SingleInstance<GameInfoHolder>.Instance.currentLevel.words].Contains(word);
         }
         catch (Exception ex)
         {

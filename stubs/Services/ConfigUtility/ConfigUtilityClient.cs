@@ -132,7 +132,7 @@ namespace ConfigUtility
 
         public void UpdateOrientation(int orientation)
         {
-            Log("orientation " + orientation + (orientation == 2 ? " (landscape left)" : " (portrait)"));
+            Log("orientation " + orientation + (orientation == 2 ? " (landscape)" : " (portrait)"));
         }
 
         public bool IsBannerLoaded() { return bannerLoaded; }
