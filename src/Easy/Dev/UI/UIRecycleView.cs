@@ -252,9 +252,18 @@ namespace Easy.Dev.UI
 
             while (virtualViews.Count < totalSize)
             {
-                // New views start without a holder. RecycleAndUpdateView binds them once they come
-                // into range.
+                // New views take a pooled holder, or a new one while the grid has fewer than its
+                // visible rows hold; the rest start without one, and RecycleAndUpdateView binds
+                // them once they come into range.
                 VirtualView virtualView = CreateVirtualView(virtualViews.Count);
+                if (avaiable.Count > 0 || used.Count < visualRowCount * columes)
+                {
+                    T holder = avaiable.Count > 0 ? TakeHolder() : CreateHolder(transform, used.Count);
+                    if (!used.Contains(holder)) used.Add(holder);
+                    holder.transform.sizeDelta = cellSize2;
+                    virtualView.holder = holder;
+                    previousVisual.Add(virtualView);
+                }
             }
         }
 
@@ -270,7 +279,7 @@ namespace Easy.Dev.UI
 
         private T TakeHolder()
         {
-            // Stack.Pop throws when empty. The only caller checks Count first.
+            // Stack.Pop throws when empty. Both callers check Count first.
             var ins = avaiable.Pop();
             ins.transform.gameObject.SetActive(true);
             return ins;
@@ -306,7 +315,7 @@ namespace Easy.Dev.UI
             int middleRowPosition = recycleRowCount + 1;
 
             int startIndex = recycleRowCount * columes;
-            int endIndex = startIndex + visualRowCount * 2 - 1;
+            int endIndex = startIndex + visualRowCount * columes - 1;
 
             if (endIndex >= virtualViews.Count)
             {
@@ -388,6 +397,7 @@ namespace Easy.Dev.UI
                     cacheOutVisual.Add(view);
 
                     Recycle(view.holder);
+                    view.holder = null;
                 }
             }
 
@@ -402,7 +412,7 @@ namespace Easy.Dev.UI
 
             //looking for the first not created view
             int startIndex = lastRecycleRowCount * columes; ;
-            int endIndex = startIndex + visualRowCount * 2;
+            int endIndex = startIndex + visualRowCount * columes;
 
             if (endIndex >= virtualViews.Count)
             {
@@ -489,12 +499,13 @@ namespace Easy.Dev.UI
 
         private ViewHolder _holder;
         /// <summary>
-        /// The value must be non-null, because the setter moves the holder's transform right away.
+        /// A non-null value is moved to this view's position right away; null marks the view as
+        /// holding nothing.
         /// </summary>
         internal ViewHolder holder {
             set {
                 _holder = value;
-                _holder.transform.localPosition = this.position;
+                if (_holder != null) _holder.transform.localPosition = this.position;
             }
 
             get {
