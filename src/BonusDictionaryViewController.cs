@@ -34,8 +34,8 @@ public class BonusDictionaryViewController : MonoBehaviour, IPopupView {
 
 	void layoutBonusWord() {
 
-		// Adds a new item for every discovered word each time the view opens, and existing
-		// children under wordItemTransform are never removed.
+		// Adds a new item for every discovered word each time the view opens; the items of the
+		// last opening destroyed themselves (AutoDestroyOnDisable) when the view closed.
 		for (int i = 0; i < SingleInstance<WordDictionary>.Instance.playerDiscoveredBonusWord.Count; i++) {
 			GameObject go = (GameObject)(Instantiate (itemPrefab));
 			go.transform.SetParent (wordItemTransform, false);

@@ -374,11 +374,12 @@ public class ChapterSelectView : SingleInstance<ChapterSelectView>, UITableViewD
             // next chapter's 0.6 s start animation.
             DisableApplicationEscapeFor(2.2f);
             
-            currentPlayingCell.playCompletedChapterAnimation();
+            if (currentPlayingCell != null)
+                currentPlayingCell.playCompletedChapterAnimation();
 
             // The last chapter has no next chapter to unlock, so only the completion animation
-            // plays.
-            if (currentPlayingCell.chapter.indexOfAllChapter < SingleInstance<ChapterData>.Instance.allChapters.Count-1)
+            // plays; nothing plays when the completed chapter's cell is not built.
+            if (currentPlayingCell != null && currentPlayingCell.chapter.indexOfAllChapter < SingleInstance<ChapterData>.Instance.allChapters.Count-1)
             {
                 //由cell里面定位
                 //播放下个章节的，检测实现交给cell, 对chapterselectview的current_cell进行更新
@@ -415,7 +416,8 @@ public class ChapterSelectView : SingleInstance<ChapterSelectView>, UITableViewD
             SingleInstance<GUIEventHandler>.Instance.FinishSeriesAtChapterSelectPage();
 
             
-            currentPlayingCell.unlockNextSeries();
+            if (currentPlayingCell != null)
+                currentPlayingCell.unlockNextSeries();
             
             
             FinishSeries = false;
@@ -539,7 +541,7 @@ public class ChapterSelectView : SingleInstance<ChapterSelectView>, UITableViewD
         cell.SetupCellView(SingleInstance<ChapterData>.Instance.allChapters[index],false);
         
         // Invoke with zero delay runs on a later frame, after the layout code has placed the new
-        // buttons at scale zero.
+        // buttons, and sets every button on the tray to full scale.
         cell.Invoke("setOnTrayScaleToOne",0);
         
         itemCell.Add(cell);

@@ -144,15 +144,15 @@ public class ChapterSelectViewCell : MonoBehaviour
         if(ChapterSelectView.FinishChapter)
         {
             //number of chapter series have changed, correspond to FinishSeries, setup level status need update
-            layoutWordSeriesBtnOnFinishChapter();
+            layoutWordSeriesBtnOnFinishChapter(onEnter);
         }
         else if (ChapterSelectView.FinishSeries)
         {
-            layoutWordSeriesBtnOnFinishSeries();
+            layoutWordSeriesBtnOnFinishSeries(onEnter);
         }
         else
         {
-            layoutWordSeriesBtnNormal();
+            layoutWordSeriesBtnNormal(onEnter);
         }
     }
 

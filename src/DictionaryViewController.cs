@@ -139,8 +139,8 @@ public class DictionaryViewController : MonoBehaviour, IPopupView
 	private void InitLookupWords()
 	{
 		lookupWords.Clear ();
-		// Only the list is cleared. Indicator objects from earlier opens stay under
-		// scrollIndicatorTransfrom.
+		// Only the list is cleared. Indicator and meaning objects from earlier opens destroyed
+		// themselves (AutoDestroyOnDisable) when the popup closed.
 		indicatorList.Clear ();
 
 		for (int i = 0; i < SingleInstance<MatchedWordHandler>.Instance.matchedLevelWord.Count; i++) {

@@ -19,7 +19,8 @@ public class HomeViewManager : MonoBehaviour
 		{
 			SingleInstance<GameData>.Instance.NeverPlayBefore = false;
 		}
-		if (SingleInstance<GameData>.Instance.LastPlayingLevelOrder > SingleInstance<LevelData>.Instance.allLevelsData.Count)
+		if (SingleInstance<GameData>.Instance.LastPlayingLevelOrder > SingleInstance<LevelData>.Instance.allLevelsData.Count
+			|| SingleInstance<GameData>.Instance.UnlockLevel > SingleInstance<LevelData>.Instance.allLevelsData.Count)
 			return;
 		if (SingleInstance<LevelData>.Instance.allLevelsData.Count > 0)
 		{

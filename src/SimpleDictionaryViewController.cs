@@ -40,6 +40,10 @@ public class SimpleDictionaryViewController : MonoBehaviour, IPopupView
 			{
 				wordExplanation.Add(string.Format("\n\n<size=70>{0}</size>\n\n{1}", word.ToLower(), SingleInstance<WordDictionary>.Instance.AllWordDictionary[word.ToLower()].Description));
 			}
+			else
+			{
+				wordExplanation.Add("\n\nSorry,there was a unknown problem.Please try again later.");
+			}
 		}
 	}
 

@@ -47,7 +47,7 @@ public class UIScrollView : ScrollRect {
 
 		int index;
 		var pos = content.anchoredPosition;
-        index = Mathf.Abs(Mathf.RoundToInt(pos.x / Layout.cellSize.x));
+        index = Mathf.Abs(Mathf.RoundToInt(Mathf.Min(pos.x, 0) / Layout.cellSize.x));
 		ScrollViewDragInPosition (index);
 	}
 
@@ -56,7 +56,7 @@ public class UIScrollView : ScrollRect {
 		
 		int index;
 		var pos = content.anchoredPosition;
-        index = Mathf.Abs(Mathf.RoundToInt(pos.x / Layout.cellSize.x));
+        index = Mathf.Abs(Mathf.RoundToInt(Mathf.Min(pos.x, 0) / Layout.cellSize.x));
 		ScrollViewEndDragInPosition (index);
 		MoveToIndex (index);
 	}

@@ -185,7 +185,8 @@ public class WordSetBtn : MonoBehaviour {
 	public void updateViewFromPlayingToComplete()
 	{
 		wordSetNameText.DOColor(Color.white, 0.6f);
-		circleImage.DOColor(fillColor, 0.6f);
+		circleImage.DOColor(SingleInstance<ChapterData>.Instance.allChapters.IndexOf (data.Chapter) < 10
+			? Easy.Dev.Utils.ColorUtils.ParseHtml (SingleInstance<ColorConfig>.Instance.getThemeColor(data.name) + "ff") : fillColor, 0.6f);
 		circleRT.DOSizeDelta(completeCircleSize, 0.6f);
 		// The shadow comes back and the circle hides only after the slide ends, so the slide stays
 		// visible for its full length.

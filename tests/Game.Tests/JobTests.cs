@@ -176,6 +176,13 @@ namespace Game.Tests
                 Assert.Contains("Meaning: <size=70>eat</size> / 1.(verb) put food into the mouth", game.Screen);
                 game.Do("tap Close", "cell 3 2");
                 Assert.Equal("Use a hint to reveal this letter", Field(game.Screen, "HintTip"));
+
+                // A word with no meaning keeps its own page, and the other word keeps its meaning.
+                WordDictionary.Instance.AllWordDictionary.Remove("eat");
+                game.Do("cell 2 0");
+                Assert.StartsWith("Sorry", Field(game.Screen, "Meaning"));
+                game.Do("tap Word2");
+                Assert.StartsWith("<size=70>tea</size>", Field(game.Screen, "Meaning"));
             }
         }
 
