@@ -111,7 +111,7 @@ public class GUIAlphaSeqenceAnimation : MonoBehaviour
     public void StopWithOriginAlpha(float time = 0.1f)
     {
         sq.OnKill(() => {
-            self.DOFade(0, time);
+            self.DOFade(originAlpha, time);
         });
 
         sq.Kill(true);

@@ -89,7 +89,7 @@ public class GestureController : SingleInstance<GestureController>
     void Update()
     {
         // Checked before the button-down test, so a press that starts while disabled never sets
-        // Pressed and its later move and release are still forwarded.
+        // Pressed, and its later move and release are not forwarded.
         if (disableGesture) return;
 
 
@@ -113,7 +113,7 @@ public class GestureController : SingleInstance<GestureController>
 
 		// Also true on the frame of the button-down, so the first point is added and then updated
 		// in the same frame.
-		if (Input.GetMouseButton(0))
+		if (Input.GetMouseButton(0) && this.Pressed)
 		{
 			Vector2 pos;
 			RectTransformUtility.ScreenPointToLocalPointInRectangle (
@@ -122,7 +122,7 @@ public class GestureController : SingleInstance<GestureController>
 			SingleInstance<GameEventController> .Instance.UpdateLastAnchorPoint (new Vector3 (pos.x, pos.y, 1));
 		}
 
-		if (Input.GetMouseButtonUp(0)) 
+		if (Input.GetMouseButtonUp(0) && this.Pressed) 
 		{
 			this.Pressed = false;
 

@@ -107,8 +107,8 @@ public class IAPViewController : SingleInstance<IAPViewController>, IPopupView
 
     public void Buy(int purchaseId)
     {
-        // Subscribes again on every Buy call and is never removed here, so repeated purchases pile
-        // up handlers.
+        // Removed before it is added, so repeated purchases keep a single handler.
+        GUIInAppPurchase.Instance.PurchaseProcessSuccessEvent -= OnPurchaseSuccess;
         GUIInAppPurchase.Instance.PurchaseProcessSuccessEvent += OnPurchaseSuccess;
         GUIIAPHandler.Instance.BuyItem(purchaseId);
     }

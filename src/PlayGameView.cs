@@ -74,6 +74,7 @@ public class PlayGameView : MonoBehaviour {
 
     #region button function
     public void disableButtonOnGameComplete(){
+        CancelInvoke("EnableButton");
         buttonCanResponse = false;
     }
 
@@ -95,6 +96,7 @@ public class PlayGameView : MonoBehaviour {
     }
 
     void onGuideViewPresent(string type){
+        CancelInvoke("EnableButton");
         buttonCanResponse = false;
     }
 

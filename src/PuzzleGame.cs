@@ -38,7 +38,7 @@ public class LetterGridLayout : SingleInstance<LetterGridLayout> {
     }
 
     private void Start() {
-        maxGridLayoutWidth = (selfTranfsorm as RectTransform).rect.width;
+        maxGridLayoutWidth = (selfTranfsorm as RectTransform).rect.width - 2 * CellSpaceX;
         maxGridLayoutHeight = (selfTranfsorm as RectTransform).rect.height - 2 * CellSpaceY;
 
         SingleInstance<PickupedLetterHandler>.Instance.onPickupNewLevelWord += OnNewWordMatch;
@@ -86,7 +86,8 @@ public class LetterGridLayout : SingleInstance<LetterGridLayout> {
         // grid always fits both ways. With limits 200.8 and 150 and a cap of 172, cells are 150.
         cellSize = Mathf.Min(Mathf.Min(maxCellByHeight, maxCellByWidth), MaxCellSize);
         // The container adds one more gap than the cell-size limit assumed, an outer margin on
-        // each side. That is why Start subtracts 2 * CellSpaceY from the height.
+        // each side. That is why Start subtracts 2 * CellSpaceX from the width and 2 * CellSpaceY
+        // from the height.
         containerTransform.sizeDelta = new Vector2(level.columnLength * cellSize + (level.columnLength+1) * CellSpaceX,
         level.rowLength * cellSize + (level.rowLength+1) * CellSpaceY);
 

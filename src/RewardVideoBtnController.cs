@@ -15,9 +15,9 @@ public class RewardVideoBtnController : MonoBehaviour {
         GUIEventHandler.Instance.onEnterPlayGameView += EnterGameView;
         GUIEventHandler.Instance.onExitPlayGameView += ExitGameView;
         GUIEventHandler.Instance.onRewardVideoCompleted += UIViewController.Instance.PlayCoinAnimation;
-        // ShowBtn is wired directly here, so a video loading outside the play screen still shows
-        // the button.
-        AdManager.Instance.onRewardVideoLoadedAction += ShowBtn;
+        // A video that loads outside the play screen leaves the button hidden until the screen is
+        // entered again.
+        AdManager.Instance.onRewardVideoLoadedAction += OnVideoReady;
 
     }
 

@@ -765,6 +765,7 @@ public class UIViewController : SingleInstance<UIViewController> {
     [SerializeField]
     RectTransform BottomViewRect;
     private void handleBannerAdLayout() {
+        layoutBottomViewRect();
 
         if (SingleInstance<AdController>.Instance.ShouldShowBannerAD) {
             // The bottom view is lifted by the banner height less 32.5 units. It uses a non-zero

@@ -286,6 +286,11 @@ namespace Game.Tests
                 Assert.Contains("[Video]", game.Screen);
                 game.Do("tap Video", "wait 3");
                 Assert.Equal(before + 20, Coins(game.Screen));
+
+                // The next video loads while Home is shown: the play screen's button stays hidden.
+                game.Do("back", "wait 5");
+                Assert.True(AdController.Instance.rewardVideoReady);
+                Assert.False(Engine.AllSceneObjects().First(go => go.name == "Video").activeSelf);
             }
         }
 
