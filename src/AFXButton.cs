@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 [RequireComponent (typeof (Button))]
 public class AFXButton : MonoBehaviour {
@@ -10,7 +9,7 @@ public class AFXButton : MonoBehaviour {
 		Button btn = GetComponent<Button> ();
 	
 		if (btn != null) {
-			btn.onClick.AddListener(new UnityAction(OnClickListener));
+			btn.onClick.AddListener(OnClickListener);
 		}
 	}
 

@@ -37,7 +37,7 @@ public class BonusDictionaryViewController : MonoBehaviour, IPopupView {
 		// Adds a new item for every discovered word each time the view opens; the items of the
 		// last opening destroyed themselves (AutoDestroyOnDisable) when the view closed.
 		for (int i = 0; i < SingleInstance<WordDictionary>.Instance.playerDiscoveredBonusWord.Count; i++) {
-			GameObject go = (GameObject)(Instantiate (itemPrefab));
+			GameObject go = Instantiate (itemPrefab);
 			go.transform.SetParent (wordItemTransform, false);
 			go.transform.localScale = Vector3.one;
 			var item = go.GetComponent<BonusDictionaryItem> ();

@@ -136,7 +136,7 @@ public class ChapterSelectView : SingleInstance<ChapterSelectView>, UITableViewD
     {  
         for (int i = 0; i < SingleInstance<ChapterData>.Instance.allChapters.Count; i++)
         {
-            var cell = Instantiate(SelectChapterViewController.Instance.chapterSelectPrefab) as GameObject;
+            var cell = Instantiate(SelectChapterViewController.Instance.chapterSelectPrefab);
             cell.transform.SetParent(ChapterSelectViewListTransform,false);
 
             var cellViewController = cell.GetComponent<ChapterSelectViewCell>();

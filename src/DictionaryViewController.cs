@@ -155,7 +155,7 @@ public class DictionaryViewController : MonoBehaviour, IPopupView
 			ContentRt.sizeDelta = multipleWordsSize;
 			operatePanel.SetActive (true);
 			for (int i = 0; i < lookupWords.Count; i++) {
-				GameObject go = (GameObject)(Instantiate (indicatorPrefab));
+				GameObject go = Instantiate (indicatorPrefab);
 				go.transform.SetParent (scrollIndicatorTransfrom, false);
 				go.transform.localScale = Vector3.one;
 				go.GetComponent<Image> ().color = notCurColor;
@@ -180,7 +180,7 @@ public class DictionaryViewController : MonoBehaviour, IPopupView
 	private void InitMeaning()
 	{
 		for (int i = 0; i < lookupWords.Count; i++) {
-			GameObject go = (GameObject)(Instantiate (wordMeaningPrefab));
+			GameObject go = Instantiate (wordMeaningPrefab);
 			go.transform.SetParent (wordMeaningTransfrom, false);
 			go.transform.localScale = Vector3.one;
 			if (SingleInstance<WordDictionary>.Instance.AllWordDictionary.ContainsKey(lookupWords[i].ToLower()))

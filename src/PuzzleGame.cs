@@ -859,11 +859,11 @@ public struct Coordinate2D {
 
 
         // If one is null, but not both, return false.
-        if (((object)a == null)) {
+        if (a == null) {
             return false;
         }
 
-        if (((object)b == null)) {
+        if (b == null) {
             return false;
         }
 

@@ -264,7 +264,7 @@ namespace DG.Tweening
     {
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
         {
-            return TweenManager.To(target, () => target.anchoredPosition, v => target.anchoredPosition = v, (a, b, t) => (Vector2)TweenManager.Lerp3(a, b, t, snapping), endValue, duration);
+            return TweenManager.To(target, () => target.anchoredPosition, v => target.anchoredPosition = v, (a, b, t) => TweenManager.Lerp3(a, b, t, snapping), endValue, duration);
         }
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
@@ -275,7 +275,7 @@ namespace DG.Tweening
 
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
         {
-            return TweenManager.To(target, () => target.sizeDelta, v => target.sizeDelta = v, (a, b, t) => (Vector2)TweenManager.Lerp3(a, b, t, snapping), endValue, duration);
+            return TweenManager.To(target, () => target.sizeDelta, v => target.sizeDelta = v, (a, b, t) => TweenManager.Lerp3(a, b, t, snapping), endValue, duration);
         }
 
         public static Tweener DOColor(this Image target, Color endValue, float duration) { return ColorTo(target, endValue, duration); }
