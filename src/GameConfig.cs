@@ -98,12 +98,12 @@ public class GameConfig : SingleInstance<GameConfig>
         this.DailyReward = new DailyRewardItem[dailyReward.Count];
         for (int i = 0; i < dailyReward.Count; i++)
         {
-            DailyRewardItem abc = new DailyRewardItem();
-            abc.type = (string)dailyReward[i]["type"];
-            abc.count = dailyReward[i]["count"].AsInt;
-            abc.prob = dailyReward[i]["prob"].AsFloat;
+            DailyRewardItem item = new DailyRewardItem();
+            item.type = (string)dailyReward[i]["type"];
+            item.count = dailyReward[i]["count"].AsInt;
+            item.prob = dailyReward[i]["prob"].AsFloat;
 
-            DailyReward[i] = abc;
+            DailyReward[i] = item;
         }
 
         

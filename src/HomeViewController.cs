@@ -91,9 +91,9 @@ public class HomeViewController : SingleInstance<HomeViewController>, IViewContr
             // Element 0 must hold an Image; its alpha is zeroed so the next appearance starts from
             // transparent.
             Image backGroundImage = waitForPresentObjects[0].GetComponent<Image>();
-            Color co1 = backGroundImage.color;
-            co1.a = 0f;
-            backGroundImage.color = co1;
+            Color color = backGroundImage.color;
+            color.a = 0f;
+            backGroundImage.color = color;
             CanvasObject.SetActive(false);
         });
     }

@@ -78,7 +78,7 @@ public class IAPViewController : SingleInstance<IAPViewController>, IPopupView
 
     void SetupView()
     {
-        float originY = 910;
+        float originContentWidth = 910;
         float originContentHeight = 1400;
 
         float offsetHeight = 0;
@@ -102,7 +102,7 @@ public class IAPViewController : SingleInstance<IAPViewController>, IPopupView
         }
 
         // Example: needing more coins gives 910 by 1300; otherwise 910 by 1400.
-        contentView.sizeDelta = new Vector2(originY, originContentHeight + offsetHeight);
+        contentView.sizeDelta = new Vector2(originContentWidth, originContentHeight + offsetHeight);
     }
 
     public void Buy(int purchaseId)

@@ -93,7 +93,7 @@ public class LetterGridLayout : SingleInstance<LetterGridLayout> {
 
         ReturnAllCell();
 
-        Color randomColor = SingleInstance<ColorConfig>.Instance.currentSeriesColor;
+        Color seriesColor = SingleInstance<ColorConfig>.Instance.currentSeriesColor;
 
 
         for (int i = 0; i < level.puzzleItems.Length; i++) {
@@ -141,7 +141,7 @@ public class LetterGridLayout : SingleInstance<LetterGridLayout> {
                     GameLetterGridCell gridCell = cellObject.GetComponent<GameLetterGridCell>();
                     gridCell.Reset();
                     puzzleCellArray.Add(gridCell);
-                    gridCell.SetViewToOrigin(puzzleWordArray[j].ToString(), randomColor, false);
+                    gridCell.SetViewToOrigin(puzzleWordArray[j].ToString(), seriesColor, false);
                 }
 
             }

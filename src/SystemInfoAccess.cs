@@ -19,9 +19,9 @@ public class SystemInfoAccess : SingleInstance <SystemInfoAccess>{
 	}
 
     AndroidJavaObject getMemoryInfo() {
-    	AndroidJavaClass byClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+    	AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-    	AndroidJavaObject mainActiviy = byClass.GetStatic<AndroidJavaObject>("currentActivity");
+    	AndroidJavaObject mainActiviy = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
         
    		AndroidJavaObject activityManager = mainActiviy.Call<AndroidJavaObject>("getSystemService", "activity");
 
@@ -33,31 +33,31 @@ public class SystemInfoAccess : SingleInstance <SystemInfoAccess>{
     }
 
     int getAvailMemory() {
-    	int availableKylobytes;
+    	int availableMegabytes;
     	if (Application.platform == RuntimePlatform.Android) {
 			using (AndroidJavaObject memoryInfo = getMemoryInfo()) {
 				// Available memory = availMem
-				availableKylobytes =(int) (memoryInfo.Get<long>("availMem") / kMegabyte);
+				availableMegabytes =(int) (memoryInfo.Get<long>("availMem") / kMegabyte);
 				
 			}
 
     	} else {
     		return SystemInfo.systemMemorySize;
     	}
-    	return availableKylobytes;
+    	return availableMegabytes;
 
     }
     int getTotalMemory() {
-    	int totalKylobytes;
+    	int totalMegabytes;
     	if (Application.platform == RuntimePlatform.Android) {
 			using (AndroidJavaObject memoryInfo = getMemoryInfo()) {
 				
-				totalKylobytes = (int) (memoryInfo.Get<long>("totalMem") / kMegabyte);
+				totalMegabytes = (int) (memoryInfo.Get<long>("totalMem") / kMegabyte);
 				
 			}
     	} else {
     		return SystemInfo.systemMemorySize;
     	}
-    	return totalKylobytes;
+    	return totalMegabytes;
     }
 }

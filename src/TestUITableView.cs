@@ -11,16 +11,15 @@ public class TestUITableView : MonoBehaviour
     {
         tableView = GetComponent<UITableView>();
         tableView.setModel(tableView._model);
-        // arg2 is the row index. reload is given allChapters.Count, so rows stay within the
-        // chapter list.
-        tableView.onCellFill(delegate (GameObject arg1, int arg2)
+        // reload is given allChapters.Count, so rows stay within the chapter list.
+        tableView.onCellFill(delegate (GameObject cellObject, int row)
         {
-            var a = arg1.GetComponent<ChapterSelectViewCell>();
-            a.BeforeReuseCell();
-            a.SetupCellView(SingleInstance<ChapterData>.Instance.allChapters[arg2],true);
+            var cell = cellObject.GetComponent<ChapterSelectViewCell>();
+            cell.BeforeReuseCell();
+            cell.SetupCellView(SingleInstance<ChapterData>.Instance.allChapters[row],true);
             // A zero-delay Invoke runs on a later frame, not immediately, and the method name must
             // match exactly.
-            a.Invoke("setOnTrayScaleToOne",0);
+            cell.Invoke("setOnTrayScaleToOne",0);
         });
         this.tableView.reload(SingleInstance<ChapterData>.Instance.allChapters.Count);
     }

@@ -715,12 +715,12 @@ public class UIViewController : SingleInstance<UIViewController> {
             s.SetDelay(i* 0.02f);
             SingleInstance<CoinSoundControl>.Instance.PlayCoinSound(i * 0.02f);
 
-            Sequence i0 = DOTween.Sequence();
+            Sequence fadeSequence = DOTween.Sequence();
             // The fade runs on its own sequence: 0.4 s toward opaque, then 0.1 s to clear, which
             // ends with the flight.
-            i0.Append(img.DOFade(1, CoinAnimationDuration * 0.8f));   
-            i0.Append(img.DOFade(0, CoinAnimationDuration * 0.2f));   
-            i0.SetDelay(i * 0.02f);
+            fadeSequence.Append(img.DOFade(1, CoinAnimationDuration * 0.8f));   
+            fadeSequence.Append(img.DOFade(0, CoinAnimationDuration * 0.2f));   
+            fadeSequence.SetDelay(i * 0.02f);
         }
     }
 	#endregion
