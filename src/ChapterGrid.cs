@@ -28,7 +28,6 @@ public class ChapterGrid : RecycleGrid<ChapterItemHolder>
 
     public void ApplyToContent()
     {
-        RectTransform rt = contentRtf.parent as RectTransform;
         contentRtf.SetHeight(totalHeight);
     }
 

@@ -181,8 +181,7 @@ public class GameConfig : SingleInstance<GameConfig>
 
     IEnumerator downloadCor(Action callback = null)
     {
-        string url = configUrl;
-        WWW hs_get = new WWW(url);
+        WWW hs_get = new WWW(configUrl);
 
         yield return hs_get; // Wait until the download is done
         downloadComplete = true;
@@ -194,8 +193,6 @@ public class GameConfig : SingleInstance<GameConfig>
             byte[] results = hs_get.bytes;
 
             FileInfo info = new FileInfo(Application.persistentDataPath + "/ws_config_online.json");
-            if (Application.platform == RuntimePlatform.Android)
-                info = new FileInfo(Application.persistentDataPath + "/ws_config_online.json");
             
             FileStream os = info.Create();
             os.Write(results, 0, results.Length);
@@ -224,8 +221,6 @@ public class GameConfig : SingleInstance<GameConfig>
         get
         {
             string file = Application.persistentDataPath + "/ws_config_online.json";
-            if (Application.platform == RuntimePlatform.Android)
-                file = Application.persistentDataPath + "/ws_config_online.json";
 
             return file;
         }
@@ -291,8 +286,7 @@ public class GameConfig : SingleInstance<GameConfig>
 
     IEnumerator loadCountryCode ()
 	{
-		string url = countryCodeUrl;
-		WWW hs_get = new WWW (url);
+		WWW hs_get = new WWW (countryCodeUrl);
 		
 		yield return hs_get; // Wait until the download is done
 		

@@ -28,8 +28,7 @@ public class GameData : SingleInstance<GameData>
             PlayerPrefs.SetInt(playingGameCombotKey,value);
             if (value>0)
             {
-                int tmp = SingleInstance<GameConfig>.Instance.BrillianceNumbers.Length<=value-1?SingleInstance<GameConfig>.Instance.BrillianceNumbers[SingleInstance<GameConfig>.Instance.BrillianceNumbers.Length-1]:SingleInstance<GameConfig>.Instance.BrillianceNumbers[value-1];
-                PlayingGameBrilliancePoint += tmp; 
+                PlayingGameBrilliancePoint += SingleInstance<GameConfig>.Instance.BrillianceNumbers.Length<=value-1?SingleInstance<GameConfig>.Instance.BrillianceNumbers[SingleInstance<GameConfig>.Instance.BrillianceNumbers.Length-1]:SingleInstance<GameConfig>.Instance.BrillianceNumbers[value-1];
             }
         }
     }
@@ -256,7 +255,7 @@ public class GameData : SingleInstance<GameData>
     public static List<string> stringToList(string str)
     {
         List<string> list = new List<string>();
-        if(str.Equals(string.Empty)||str.Equals(string.Empty))
+        if(str.Equals(string.Empty))
             return list;
 
         if(!str.Contains(","))

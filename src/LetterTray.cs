@@ -85,8 +85,6 @@ public class LetterTray : MonoBehaviour {
 
         char[] wordCharArray = SingleInstance<GameInfoHolder>.Instance.currentLevel.words.ToCharArray();
 
-        Color randomColor = SingleInstance<ColorConfig>.Instance.currentSeriesColor;
-
         letterAnchorPositions = new Vector2[wordCharArray.Length];
         letterObjectRectTransforms = new RectTransform[wordCharArray.Length];
         for (int i = 0; i < wordCharArray.Length; i++) {

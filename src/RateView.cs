@@ -114,17 +114,13 @@ public class RateView : MonoBehaviour, IPopupView {
         string version = SystemInfo.operatingSystem;
         string model = SystemInfo.deviceModel;
         string resolution = string.Format("{0} * {1}",Screen.width,Screen.height); 
-        string level;
-        int levelInt = SingleInstance<GameData>.Instance.UnlockLevel;
-        level = levelInt.ToString();
+        string level = SingleInstance<GameData>.Instance.UnlockLevel.ToString();
 
         string AppVersion = Application.version;
 
         string code = SingleInstance<GameData>.Instance.CountryCode;
 
-        string filteredStringCount;
-        int iapCountInt = SingleInstance<GameData>.Instance.IAPCount;
-        filteredStringCount = iapCountInt.ToString();
+        string iapCount = SingleInstance<GameData>.Instance.IAPCount.ToString();
 
         string emailBody=string.Empty;
         // The blank lines give the user room to type above the device info.
@@ -141,7 +137,7 @@ public class RateView : MonoBehaviour, IPopupView {
          "Level:" + level + System.Environment.NewLine +
          "App Version:" + AppVersion + System.Environment.NewLine +
          "Code:" + code + System.Environment.NewLine+
-         "IAP:" + filteredStringCount);
+         "IAP:" + iapCount);
 
         Debug.LogError(emailBody);
 

@@ -32,8 +32,7 @@ public class SoundManager : SingleInstance<SoundManager> {
 	{
 		if (_soundDictionary.ContainsKey(name))
 			return;
-		AudioClip _clip = Resources.Load<AudioClip>("AudioClip/"+name);
-		_soundDictionary[name] = _clip;
+		_soundDictionary[name] = Resources.Load<AudioClip>("AudioClip/"+name);
 	}
 	
 	public AudioClip clipForName(string name)

@@ -20,12 +20,9 @@ public class WordLevel
     {
         get
         {
-            var c=SingleInstance<ChapterData>.Instance.allChapters;
-
-            foreach (var chapter in c)
+            foreach (var chapter in SingleInstance<ChapterData>.Instance.allChapters)
             {
-                var ws=chapter.wordSeriesInChapter;
-                foreach (var series in ws)
+                foreach (var series in chapter.wordSeriesInChapter)
                 {
                     if(series.name.Equals(wordSeriesName))
                     {

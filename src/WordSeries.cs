@@ -24,9 +24,7 @@ public class WordSeries
     { 
         get 
         {
-            var c=SingleInstance<ChapterData>.Instance.allChapters;
-
-            foreach (var chapter in c)
+            foreach (var chapter in SingleInstance<ChapterData>.Instance.allChapters)
             {
                 if(chapter.package_name.Equals(wordChapterName))
                 {

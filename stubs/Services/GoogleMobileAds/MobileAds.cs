@@ -207,11 +207,10 @@ namespace GoogleMobileAds.Api
         {
             this.adUnitId = adUnitId;
             int gen = ++generation;
-            var self = this;
             Debug.Log("[ads stand-in] reward video " + adUnitId + " loading");
             StandInClock.After(StandInClock.LoadSeconds, () =>
             {
-                if (gen != generation || instance != self) return;
+                if (gen != generation || instance != this) return;
                 loaded = true;
                 Debug.Log("[ads stand-in] reward video " + adUnitId + " loaded");
                 OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -226,17 +225,16 @@ namespace GoogleMobileAds.Api
                 return;
             }
             loaded = false;
-            var self = this;
             StandInClock.After(0, () =>
             {
-                if (instance != self) return;
+                if (instance != this) return;
                 Debug.Log("[ads stand-in] reward video " + adUnitId + " opened");
                 Engine.ApplicationPause(true);
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
             });
             StandInClock.After(StandInClock.ShowSeconds, () =>
             {
-                if (instance != self) return;
+                if (instance != this) return;
                 var reward = new Reward { Type = "reward", Amount = 1 };
                 Debug.Log("[ads stand-in] reward video " + adUnitId + " rewarded " + reward.Amount + " " + reward.Type);
                 OnAdRewarded?.Invoke(this, reward);

@@ -312,8 +312,6 @@ namespace Easy.Dev.UI
             // RecycleAndUpdateView.
             int recycleRowCount = ComputeRecycleRowCount(translateY);
 
-            int middleRowPosition = recycleRowCount + 1;
-
             int startIndex = recycleRowCount * columes;
             int endIndex = startIndex + visualRowCount * columes - 1;
 
@@ -393,7 +391,6 @@ namespace Easy.Dev.UI
 
                 if (IsOutParent(view.position))
                 {
-                    var holder = view.holder;
                     cacheOutVisual.Add(view);
 
                     Recycle(view.holder);
@@ -407,8 +404,6 @@ namespace Easy.Dev.UI
             {
                 previousVisual.Remove(cacheOutVisual[i]);
             }
-
-            int middleRowPosition = lastRecycleRowCount + 1;
 
             //looking for the first not created view
             int startIndex = lastRecycleRowCount * columes; ;

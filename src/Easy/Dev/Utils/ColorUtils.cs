@@ -93,8 +93,7 @@ namespace Easy.Dev.Utils
         {
             float h, s, v;
             Color.RGBToHSV(color, out h, out s, out v);
-            Color result = Color.HSVToRGB(h, targetS, v);
-            return result;
+            return Color.HSVToRGB(h, targetS, v);
         }
 
 

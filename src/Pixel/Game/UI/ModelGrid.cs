@@ -28,7 +28,6 @@ namespace Pixel.Game.UI
 
         public void ApplyToContent()
         {
-            RectTransform rt = contentRtf.parent as RectTransform;
             // The content height must match the grid height, or the scrollbar range will not match
             // the grid's movement.
             contentRtf.SetHeight(totalHeight);
