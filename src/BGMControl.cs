@@ -18,7 +18,7 @@ public class BGMControl : MonoBehaviour {
 
 	void TryPlayBGM(){
 		if (SingleInstance<GameSetting>.Instance.MusicOn) {
-			audioSource.clip = SingleInstance<SoundManager>.Instance.clipForName("background_music");
+			audioSource.clip = SingleInstance<SoundManager>.Instance.clipForName(SoundKey.background);
 			audioSource.Play();
 		}
 	}
@@ -33,7 +33,7 @@ public class BGMControl : MonoBehaviour {
 		}
 
 	 	if(value){
-	 		audioSource.clip = SingleInstance<SoundManager>.Instance.clipForName("background_music");
+	 		audioSource.clip = SingleInstance<SoundManager>.Instance.clipForName(SoundKey.background);
 	 		audioSource.Play();
 	 	}else{
 	 		if(audioSource.isPlaying){

@@ -16,7 +16,7 @@ public class GameController : SingleInstance<GameController>
     {
     	if(MatchedWordHandler.Instance.levelCompleted)
     	{
-			SoundManager.Instance.PlayAudioEffect("win",false);
+			SoundManager.Instance.PlayAudioEffect(SoundKey.win,false);
             GameEventController.Instance.LevelCompleted();
             
             ApplicationSceneManager.Instance.Invoke("SwitchToCompleteGameScene",0.5f);

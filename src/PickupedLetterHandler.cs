@@ -215,7 +215,7 @@ public class PickupedLetterHandler : SingleInstance<PickupedLetterHandler>{
             if (!RequestMatchWord.Equals(string.Empty)){
                 // With nothing picked, a pending RequestMatchWord counts as a miss and resets the
                 // combo. Without one, the lift does nothing.
-                SingleInstance<SoundManager>.Instance.PlayAudioEffect("word_wrong");
+                SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.word_wrong);
                 PickupWrongWord();
                 tempPlayingBrilliancePoint = 0;
             }
@@ -235,7 +235,7 @@ public class PickupedLetterHandler : SingleInstance<PickupedLetterHandler>{
 
             // ------- CheckAAWord and invoke Matching failed action -------
             if (!RequestMatchWord.Equals(string.Empty)){
-                SingleInstance<SoundManager>.Instance.PlayAudioEffect("word_wrong");
+                SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.word_wrong);
                 PickupWrongWord();
             }
 
@@ -261,7 +261,7 @@ public class PickupedLetterHandler : SingleInstance<PickupedLetterHandler>{
             if(RequestMatchWord.ToUpper().Equals(word)){
 
                 // ------- CheckNewPickupedWord and save -------
-                SingleInstance<SoundManager>.Instance.PlayAudioEffect("word_right");
+                SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.word_right);
                 PickupCorrectWord();
 
                 // Only a level word not seen before is recorded. A repeat still plays "word_right"
@@ -277,7 +277,7 @@ public class PickupedLetterHandler : SingleInstance<PickupedLetterHandler>{
                 }
 
             }else{
-                SingleInstance<SoundManager>.Instance.PlayAudioEffect("word_wrong");
+                SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.word_wrong);
                 PickupWrongWord();
                 tempPlayingBrilliancePoint = 0;
             }
@@ -293,11 +293,11 @@ public class PickupedLetterHandler : SingleInstance<PickupedLetterHandler>{
             // ------- CheckNewPickupedWord and save -------
             var newWord = SingleInstance<MatchedWordHandler>.Instance.isNewMatchWord(word);
             if(newWord){
-                SingleInstance<SoundManager>.Instance.PlayAudioEffect("word_right");
+                SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.word_right);
                 SingleInstance<MatchedWordHandler>.Instance.AddWord(word);
                 PickupNewLevelWord(word);
             }else{
-                SingleInstance<SoundManager>.Instance.PlayAudioEffect("word_already");
+                SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.word_already);
                 PickupExistedLevelWord(word);
                 tempPlayingBrilliancePoint = 0;
             }
@@ -316,11 +316,11 @@ public class PickupedLetterHandler : SingleInstance<PickupedLetterHandler>{
             // ------- CheckNewPickupedWord and save -------
             var newWord = SingleInstance<WordDictionary>.Instance.isNewMatchWord(word);
             if(newWord){
-                SingleInstance<SoundManager>.Instance.PlayAudioEffect("word_bonus");
+                SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.word_bonus);
                 SingleInstance<WordDictionary>.Instance.AddWord(word);
                 PickupNewDictionaryWord(word);
             }else{
-                SingleInstance<SoundManager>.Instance.PlayAudioEffect("word_already");
+                SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.word_already);
                 PickupExistedDictionaryWord(word);
                 tempPlayingBrilliancePoint = 0;
             }
@@ -330,7 +330,7 @@ public class PickupedLetterHandler : SingleInstance<PickupedLetterHandler>{
         
         // ------- No match -------
         tempPlayingBrilliancePoint = 0;
-        SingleInstance<SoundManager>.Instance.PlayAudioEffect("word_wrong");
+        SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.word_wrong);
         PickupWrongWord();
         cleanWords();
     }

@@ -315,7 +315,7 @@ public class LetterGridLayout : SingleInstance<LetterGridLayout> {
 
             SingleInstance<GameEventController>.Instance.PlayerUseHint();
 
-            SingleInstance<SoundManager>.Instance.PlayAudioEffect("hint", false);
+            SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.hint, false);
 
             List<string> allLevelWord = new List<string>();
             foreach (string word in LevelPuzzle_CellDictionary.Keys) {
@@ -549,7 +549,7 @@ public class LetterGridLayout : SingleInstance<LetterGridLayout> {
 
             matchedWordStringBuilder.Append(matchedWordList[matchedWordList.Count - 1]);
 
-            PlayerPrefs.SetString("save_hint_word", matchedWordStringBuilder.ToString());
+            PlayerPrefs.SetString(GameData.HintWordSaveKey, matchedWordStringBuilder.ToString());
 
 
             StringBuilder hintWordIndexStringBuilder = new StringBuilder();
@@ -579,7 +579,7 @@ public class LetterGridLayout : SingleInstance<LetterGridLayout> {
 
             hintWordIndexStringBuilder.Append(lastWordIndexStringBuilder.ToString());
 
-            PlayerPrefs.SetString("hint_word_index", hintWordIndexStringBuilder.ToString());
+            PlayerPrefs.SetString(GameData.HintWordIndexSaveKey, hintWordIndexStringBuilder.ToString());
         }
     }
 
@@ -588,9 +588,9 @@ public class LetterGridLayout : SingleInstance<LetterGridLayout> {
     /// Each saved word must exist in the current level, or the dictionary lookup throws.
     /// </summary>
     private void FetchSavedHintWord() {
-        if (PlayerPrefs.HasKey("save_hint_word")) {
+        if (PlayerPrefs.HasKey(GameData.HintWordSaveKey)) {
 
-            string savedHintWord = PlayerPrefs.GetString("save_hint_word", string.Empty);
+            string savedHintWord = PlayerPrefs.GetString(GameData.HintWordSaveKey, string.Empty);
             string[] wordList = null;
             if (savedHintWord.Contains(",")) {
                 wordList = savedHintWord.Split(',');
@@ -599,7 +599,7 @@ public class LetterGridLayout : SingleInstance<LetterGridLayout> {
                 wordList = new string[] { savedHintWord };
             }
 
-            string savedHintWordIndex = PlayerPrefs.GetString("hint_word_index", string.Empty);
+            string savedHintWordIndex = PlayerPrefs.GetString(GameData.HintWordIndexSaveKey, string.Empty);
             string[] wordIndexList = null;
 
             if (savedHintWordIndex.Contains("|")) {

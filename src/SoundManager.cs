@@ -92,19 +92,19 @@ public class SoundManager : SingleInstance<SoundManager> {
 			return;
 		switch (afxType) {
 		case UIAFX.buy_click:
-			PlayUIAudio("click");
+			PlayUIAudio(SoundKey.click);
 			break;
 		case UIAFX.close_click:
-			PlayUIAudio("click");
+			PlayUIAudio(SoundKey.click);
 			break;
 		case UIAFX.ui_click:
-			PlayUIAudio("click");
+			PlayUIAudio(SoundKey.click);
 			break;
 		case UIAFX.play_click:
-			PlayUIAudio("play");
+			PlayUIAudio(SoundKey.play);
 			break;
 		case UIAFX.next_click:
-			PlayUIAudio("play");
+			PlayUIAudio(SoundKey.play);
 			break;
 		default:
 			break;

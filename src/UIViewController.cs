@@ -491,7 +491,7 @@ public class UIViewController : SingleInstance<UIViewController> {
         if (!buttonCanResponse)
             return;
         
-        SingleInstance<SoundManager>.Instance.PlayAudioEffect("shuffle", false);
+        SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.shuffle, false);
 
         if (ApplicationSceneManager.Instance.PresentingSceneFSM is IShuffle)
             ((IShuffle)ApplicationSceneManager.Instance.PresentingSceneFSM).OnShuffleBtnTap();

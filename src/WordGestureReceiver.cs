@@ -160,7 +160,7 @@ public class WordGestureReceiver : MonoBehaviour
 		SingleInstance<GameEventController>.Instance.AddWord(this);
         SingleInstance<GameEventController>.Instance.AddAnchorPoint(self.localPosition, false);
 		// The sound name carries the current letter count, for example "letter3".
-		SingleInstance<SoundManager>.Instance.PlayAudioEffect("letter" + SingleInstance<PickupedLetterHandler>.Instance.pickupedWords.Count);
+		SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.letter_x + SingleInstance<PickupedLetterHandler>.Instance.pickupedWords.Count);
 	}
 
     void TryUnSelectWord()
@@ -173,7 +173,7 @@ public class WordGestureReceiver : MonoBehaviour
         if (GUILinePath.Instance.anchorPointsList.IndexOf(self.localPosition) == GUILinePath.Instance.anchorPointsList.Count - 1 - 2)
         {
 			SingleInstance<GameEventController>.Instance.RemoveAnchorPoint (false);
-			SingleInstance<SoundManager>.Instance.PlayAudioEffect("unletter" + SingleInstance<PickupedLetterHandler>.Instance.pickupedWords.Count);
+			SingleInstance<SoundManager>.Instance.PlayAudioEffect(SoundKey.unletter_x + SingleInstance<PickupedLetterHandler>.Instance.pickupedWords.Count);
         }
 
     }
