@@ -1,8 +1,8 @@
 // Stand-in for the device's local notifications: the "Simple Android Notifications" asset
 // (Assets.SimpleAndroidNotifications) and the Easy.Dev Android notification plug-in. Nothing reaches a
 // notification tray: a scheduled notification is kept in NotificationManager.Scheduled (id, delay,
-// title, message) and printed as a "[notifications stand-in] ..." line; Cancel removes it, CancelAll
-// clears the list, and Engine.Reset clears it too (ids start again at 1).
+// message) and printed as a "[notifications stand-in] ..." line; Cancel removes it, CancelAll clears
+// the list, and Engine.Reset clears it too (ids start again at 1).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,17 +17,15 @@ namespace Assets.SimpleAndroidNotifications
     /// <summary>One scheduled notification.</summary>
     public sealed class ScheduledNotification
     {
-        internal ScheduledNotification(int id, TimeSpan delay, string title, string message)
+        internal ScheduledNotification(int id, TimeSpan delay, string message)
         {
             Id = id;
             Delay = delay;
-            Title = title;
             Message = message;
         }
 
         public int Id { get; }
         public TimeSpan Delay { get; }
-        public string Title { get; }
         public string Message { get; }
     }
 
@@ -46,7 +44,7 @@ namespace Assets.SimpleAndroidNotifications
 
         public static int SendWithAppIcon(TimeSpan delay, string title, string message, Color color, NotificationIcon icon)
         {
-            var n = new ScheduledNotification(nextId++, delay, title, message);
+            var n = new ScheduledNotification(nextId++, delay, message);
             scheduled.Add(n);
             Debug.Log("[notifications stand-in] #" + n.Id + " scheduled in " + delay + ": " + title + " - " + message);
             return n.Id;

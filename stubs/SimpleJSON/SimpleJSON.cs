@@ -55,7 +55,7 @@ namespace SimpleJSON
             }
         }
 
-        public virtual JSONNode this[string aKey]
+        public JSONNode this[string aKey]
         {
             get
             {
@@ -110,8 +110,6 @@ namespace SimpleJSON
         {
             get { return aIndex >= 0 && aIndex < items.Count ? items[aIndex] : Empty; }
         }
-
-        public override JSONNode this[string aKey] { get { return Empty; } }
 
         public override int Count { get { return items.Count; } }
     }

@@ -1,4 +1,4 @@
-// One test a job of shared/JOBS.md, run through the player as a user runs it.
+// One test a job the game offers, run through the player as a user runs it.
 using System.IO;
 using System.Linq;
 using Player;
